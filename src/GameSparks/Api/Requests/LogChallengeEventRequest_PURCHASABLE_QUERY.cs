@@ -1,0 +1,38 @@
+namespace GameSparks.Api.Requests
+{
+	using GameSparks.Api;
+	using GameSparks.Api.Requests;
+	using GameSparks.Api.Responses;
+	using GameSparks.Core;
+	
+	/// <summary>
+	/// PURCHASABLE_QUERY logged as a challenge event. Besides the fixed event key, it carries only
+	/// the challenge instance id.
+	/// </summary>
+	public class LogChallengeEventRequest_PURCHASABLE_QUERY : GSTypedRequest<LogChallengeEventRequest_PURCHASABLE_QUERY, LogChallengeEventResponse>
+	{	        
+		public LogChallengeEventRequest_PURCHASABLE_QUERY() : base("LogChallengeEventRequest")
+		{
+			request.AddString("eventKey", "PURCHASABLE_QUERY");
+		}
+
+		protected override GSTypedResponse BuildResponse(GSObject response)
+		{
+			// A reply that is not GSData reaches the response as null.
+			return new LogChallengeEventResponse(response as GSData);
+		}
+
+		/// <summary>
+		/// The id of the challenge instance the event is logged against
+		///</summary>
+		///<returns>
+		/// this
+		///</returns>        
+		public LogChallengeEventRequest_PURCHASABLE_QUERY SetChallengeInstanceId(string challengeInstanceId)
+		{		
+			request.AddString("challengeInstanceId", challengeInstanceId);
+			return this;
+		}
+
+	}
+}

@@ -1,0 +1,41 @@
+using DG.Tweening;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Assertions;
+using eV.Audio;
+using eV.Base;
+
+public class HudStallWarning : MonoBehaviour
+{
+    public TextMeshProUGUI mTmpMessage;
+    public AudioClip mSound;
+
+    public float mDuration = 1f;
+
+    private bool mDontDisable;
+
+    private void Awake()
+    {
+        if (!mDontDisable)
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
+    public void OnEnable()
+    {   
+        EvUiAudioManager.Instance.PlayClip(mSound, 1);
+    }
+
+    public void Trigger()
+    {
+        mDontDisable = true;
+        gameObject.SetActive(true);
+    }
+
+    public void Trigger(string message)
+    {
+        mTmpMessage.text = message;
+        Trigger();
+    }
+}

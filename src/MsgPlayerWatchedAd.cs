@@ -1,0 +1,26 @@
+using UnityEngine;
+using com.ootii.Messages;
+
+
+public class MsgPlayerWatchedAd
+{
+    private static string gMsg = "PLAYER_WATCHED_AD";
+
+    public static void Add(MessageHandler handler)
+    {
+        MessageDispatcher.AddListener(gMsg, handler);
+    }
+
+    public static void Remove(MessageHandler handler)
+    {
+        MessageDispatcher.RemoveListener(gMsg, handler);
+    }
+
+    /// <summary>
+    /// No payload is sent; listeners learn only that the event happened.
+    /// </summary>
+    public static void Send()
+    {
+        MessageDispatcher.SendMessage(gMsg);
+    }
+}
