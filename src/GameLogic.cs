@@ -515,8 +515,8 @@ using Sirenix.OdinInspector;
     GameObject asset = null;
     GameObject newObject;
 
-    // Indexed by category value, so every category must be below MAX_CATEGORIES.
-    PurchasablesInfo[] parts = new PurchasablesInfo[(int)PurchasablesInfo.CATEGORIES.MAX_CATEGORIES];
+    // Indexed by category value, so every category must be below MAX.
+    PurchasablesInfo[] parts = new PurchasablesInfo[(int)PurchasablesInfo.CATEGORIES.MAX];
     for ( int idx = 0 ; idx < mPurchaseableInfoList.GetNumItems() ; idx++ ) {
       PurchasablesInfo item = mPurchaseableInfoList.GetItem( idx );
 
@@ -627,7 +627,7 @@ using Sirenix.OdinInspector;
       PurchasablesInfo item = mPurchaseableInfoList.GetItem( idx );
       if ( item.mParentUUID == mCurAircraftInfo.mUUID && mProfile.HasPurchasable( item.mUUID ) ) {
         //engine
-        if ( item.mCategory == (int)PurchasablesInfo.CATEGORIES.ENGINE ) {
+        if ( item.mCategory == (int)PurchasablesInfo.CATEGORIES.ENGINES ) {
           if ( engine == null ) {
             engine = item;
           } else if ( item.mSortOrder > engine.mSortOrder ) {
@@ -1710,7 +1710,7 @@ using Sirenix.OdinInspector;
     mModeNew = PlayerCameraCalcDesiredMode();
 
     if ( PlayerAircraft != null ) {
-      if ( PlayerAircraft.GetCrashState != AircraftBase.CRASH_STATE.NONE ) {
+      if ( PlayerAircraft.GetCrashState != AircraftBase.CrashState.NONE ) {
         return;
       }
     }

@@ -820,16 +820,16 @@ public class MFGFlightModel : AircraftBase
             // aircraft is back at or below mAsdMaxAlt.
             if (testAltitudeAGL > RECORD_ALT)
             {
-                MsgPlayerRecordAlt.Send();
+                MsgPlayerRecordAlt.Send(gameObject);
                 mRecordAlt = true;
             }
             else if (testAltitudeAGL > mAsdMaxAlt && !mRecordAlt)
             {
-                MsgPlayerMaxAlt.Send();
+                MsgPlayerMaxAlt.Send(gameObject);
             }
             else if (mRecordAlt && testAltitudeAGL <= mAsdMaxAlt)
             {
-                MsgPlayerRecordRecoverAlt.Send();
+                MsgPlayerRecordRecoverAlt.Send(gameObject);
                 mRecordAlt = false;
             }
         }
@@ -1311,7 +1311,7 @@ public class MFGFlightModel : AircraftBase
             else if (!mOnGround && mMach1End != null && mMach1Reset == 1)
             {
                 EvUiAudioManager.Instance.PlayClip(mMach1End);
-                MsgPlayerMach1.Send();
+                MsgPlayerMach1.Send(gameObject);
 
                 mMach1Reset = 0;
             }
@@ -1384,7 +1384,7 @@ public class MFGFlightModel : AircraftBase
             // A deep stall is reported once the stall has lasted over 4 s.
             if (mInStallTimer > 4f)
             {
-                MsgMiscTask.Send();
+                MsgMiscTask.Send(gameObject);
                 Debug.Log("Deep stall!!/n");
             }
         }

@@ -295,7 +295,7 @@ public class Mission0204 : MissionBase
         {
             var result = ObjectInView (mTargetToPhotograph, 1250.0f);
 
-            if (result == VISIBILITY.WITHIN_VIEW)
+            if (result == VISIBILITY.VISIBLE)
             {
                 mTargetPhotographed = true;
                 TargetIndicatorOff (mTargetToPhotograph);

@@ -205,7 +205,7 @@ public class Mission0205 : MissionBase
 
         var result = ObjectInView (mTargetToPhotograph, 2000.0f);
 
-        if (result == VISIBILITY.WITHIN_VIEW)
+        if (result == VISIBILITY.VISIBLE)
         {
             mSubPhotographed = true;
             TargetIndicatorOff (mTargetToPhotograph);

@@ -206,7 +206,7 @@ public class Mission0603 : MissionBase
 		// Any result other than SUCCESS only shows its warning and leaves the photo pending, so
 		// the player can try again.
 		VISIBILITY vis = ObjectInView(mTargetToPhotograph, 2000f);
-		if (vis == VISIBILITY.SUCCESS)
+		if (vis == VISIBILITY.VISIBLE)
 		{
 			mTransportShipPhotographed = true;
 			TargetIndicatorOff(mTargetToPhotograph);

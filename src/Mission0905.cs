@@ -265,6 +265,11 @@ public class Mission0905 : MissionBase
     // Override hit handler to update status on the score
     public override void HandleTargetFirstHit(GameObject target, GameObject player, ProjectileBase.TYPE projectileType)
     {
+        if (target == mBombRange)
+        {
+            mBullseyeHit = true;
+        }
+
         // Update tally score
         if (mFirstBlood == false)
             mTotalScore++;

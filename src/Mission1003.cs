@@ -171,6 +171,18 @@ public class Mission1003 : MissionBase
 	{
 	}
 
+	public override void HandlePlayerPhotograph ()
+	{
+		if (!mPhotographUFO && mUFO.activeInHierarchy && ObjectInView (mUFO, 2000f) == VISIBILITY.VISIBLE)
+		{
+			mPhotographUFO = true;
+		}
+		else if (!mVisitCrashSite && mUFOCrashed.activeInHierarchy && ObjectInView (mUFOCrashed, 2000f) == VISIBILITY.VISIBLE)
+		{
+			mVisitCrashSite = true;
+		}
+	}
+
 	/// <summary>
 	/// Ignored outside the running phase, so a late expiry cannot fail a finished mission.
 	/// </summary>

@@ -223,6 +223,11 @@ public class Mission1005 : MissionBase
 
     public override void HandleTargetFirstHit(GameObject target, GameObject player, ProjectileBase.TYPE projectileType)
     {
+        if (target == mBombRange)
+        {
+            mBullseyeHit = true;
+        }
+
         // Score first hit points for any target
         if (!mFirstBlood)
         {

@@ -198,6 +198,14 @@ public class Mission9903 : MissionBase {
         
     }
 
+    public override void HandlePlayerPhotograph () {
+        if (!mPhotographUFO && mUFO.activeInHierarchy && ObjectInView (mUFO, 2000f) == VISIBILITY.VISIBLE) {
+            mPhotographUFO = true;
+        } else if (!mVisitCrashSite && mUFOCrashed.activeInHierarchy && ObjectInView (mUFOCrashed, 2000f) == VISIBILITY.VISIBLE) {
+            mVisitCrashSite = true;
+        }
+    }
+
     public override void HandleTimerExpired () {
 
         // Check phase

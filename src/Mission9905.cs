@@ -208,6 +208,11 @@ public class Mission9905 : MissionBase
 
     public override void HandleTargetFirstHit(GameObject target, GameObject player, ProjectileBase.TYPE projectileType)
     {
+        if (target == mBombRange)
+        {
+            mBullseyeHit = true;
+        }
+
         // Each first hit on a target adds one point while mFirstBlood is false.
         if (!mFirstBlood)
         {

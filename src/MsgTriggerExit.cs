@@ -23,7 +23,7 @@ public class MsgTriggerExit
 
     public static void Send(GameObject o, GameObject t)
     {
-        MsgTriggerEnter msg = new MsgTriggerEnter
+        MsgTriggerExit msg = new MsgTriggerExit
         {
             mObject = o,
             mTrigger = t

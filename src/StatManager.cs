@@ -197,7 +197,7 @@ public class StatManager : MonoBehaviour
         for (int i = 0; i < mPurchInfoList.GetNumItems(); ++i)
         {
             PurchasablesInfo info = mPurchInfoList.GetItem(i);
-            if (info.mCategory == PurchasablesInfo.CATEGORY.PLANE)
+            if (info.mCategory == (int)PurchasablesInfo.CATEGORIES.PLANES)
             {
                 if (p.HasPurchasable(info.mUUID))
                     curPlanesUnlocked++;
@@ -275,7 +275,7 @@ public class StatManager : MonoBehaviour
         for (int i = 0; i < mPurchInfoList.GetNumItems(); ++i)
         {
             PurchasablesInfo info = mPurchInfoList.GetItem(i);
-            if (info.mCategory == PurchasablesInfo.CATEGORY.PLANE)
+            if (info.mCategory == (int)PurchasablesInfo.CATEGORIES.PLANES)
             {
                 if (p.HasPurchasable(info.mUUID))
                 {
