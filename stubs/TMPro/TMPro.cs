@@ -53,6 +53,8 @@ namespace TMPro
         public TMP_TextInfo textInfo { get; } = new TMP_TextInfo();
         public float preferredWidth => StripTags(mText).Length * fontSize * 0.5f;
         public float preferredHeight => fontSize;
+        public Vector2 GetPreferredValues() => new Vector2(preferredWidth, preferredHeight);
+        public Vector2 GetPreferredValues(string text, float width, float height) => new Vector2(StripTags(text).Length * fontSize * 0.5f, fontSize);
         public bool isTextOverflowing => false;
         public void SetText(string value) => text = value;
         public void SetText(string format, float arg0) => text = format.Replace("{0}", arg0.ToString());

@@ -84,8 +84,10 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) => mProps[name] = value;
         public Vector4 GetVector(string name) => mProps.TryGetValue(name, out object v) ? (Vector4)v : Vector4.zero;
         public void SetTexture(string name, Texture value) => mProps[name] = value;
+        public void SetTexture(int id, Texture value) => mProps[id.ToString()] = value;
         public Texture GetTexture(string name) => mProps.TryGetValue(name, out object v) ? (Texture)v : null;
         public void SetTextureOffset(string name, Vector2 value) => mProps[name + "_ST_offset"] = value;
+        public void SetTextureOffset(int id, Vector2 value) => mProps[id + "_ST_offset"] = value;
         public Vector2 GetTextureOffset(string name) => mProps.TryGetValue(name + "_ST_offset", out object v) ? (Vector2)v : Vector2.zero;
         public void SetTextureScale(string name, Vector2 value) => mProps[name + "_ST_scale"] = value;
         public bool HasProperty(string name) => true;
@@ -108,6 +110,7 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector2[] uv2 { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
         public int[] triangles { get; set; } = new int[0];
         public int vertexCount => vertices.Length;
@@ -116,6 +119,7 @@ namespace UnityEngine
         public void RecalculateNormals() { }
         public void RecalculateBounds() { }
         public void MarkDynamic() { }
+        public void UploadMeshData(bool markNoLongerReadable) { }
     }
 
     public class MeshFilter : Component
@@ -218,6 +222,8 @@ namespace UnityEngine
         public bool allowHDR { get; set; }
         public bool allowMSAA { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
+        public float[] layerCullDistances { get; set; } = new float[32];
+        public Matrix4x4 worldToCameraMatrix { get; set; } = Matrix4x4.identity;
         public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
