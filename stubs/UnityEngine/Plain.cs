@@ -436,10 +436,12 @@ namespace UnityEngine
     [Serializable] public struct GradientColorKey { public Color color; public float time; public GradientColorKey(Color col, float time) { color = col; this.time = time; } }
     [Serializable] public struct GradientAlphaKey { public float alpha, time; public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; } }
 
+    /// <summary>Layers by name: Unity's built-in ones, and the game's Terrain at 8 (its code
+    /// tests layer 8); other names get the next free layer on first use.</summary>
     [Serializable]
     public struct LayerMask
     {
-        static readonly List<string> gNames = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        static readonly List<string> gNames = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Terrain" };
         int m_Mask;
         public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask m) => m.m_Mask;
