@@ -31,13 +31,12 @@ namespace UnityEngine.Purchasing
 
     public interface IPurchasingModule { }
 
-    /// <summary>The store module. androidStore answers GooglePlay, so the game checks receipts;
-    /// a test may set AmazonAppStore (the game checks no receipt there).</summary>
+    /// <summary>The store module. androidStore answers GooglePlay, so the game checks receipts.</summary>
     public class StandardPurchasingModule : IPurchasingModule
     {
         static readonly StandardPurchasingModule gInstance = new StandardPurchasingModule();
         public static StandardPurchasingModule Instance() => gInstance;
-        public AndroidStore androidStore { get; set; } = AndroidStore.GooglePlay;
+        public AndroidStore androidStore { get; } = AndroidStore.GooglePlay;
     }
 
     // Store names for IDs.
