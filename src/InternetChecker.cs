@@ -6,6 +6,7 @@ public class InternetChecker : MonoBehaviour
 {
     public float mIntervalOn = 10f;
     public float mIntervalOff = 5f;
+    public string mPingAddress = "8.8.8.8";
 
     float mTimer;
     bool mHasInternet;
@@ -36,7 +37,7 @@ public class InternetChecker : MonoBehaviour
 
     public IEnumerator CheckForInternet()
     {
-        Ping ping = new Ping("8.8.8.8");
+        Ping ping = new Ping(mPingAddress);
         while (!ping.isDone)
         {
             yield return null;
