@@ -6,6 +6,30 @@ using System.Globalization;
 [System.Serializable]
 public class AchievementInfo
 {
+    /// <summary>
+    /// What an achievement counts; mAchType holds it as an int, numbered as in
+    /// Databases/Achievements.json.
+    /// </summary>
+    public enum ACH_TYPE
+    {
+        COMPLETED_MISSION = 0,
+        DROP_BOMBS = 1,
+        AIRPLANES_UNLOCK = 2,
+        TIME_IN_MISSION = 3,
+        TIME_FLOWN = 4,
+        AIR_TARGETS_DESTROYED = 5,
+        SEA_TARGETS_DESTROYED = 6,
+        GROUND_TARGETS_DESTROYED = 7,
+        STARS = 8,
+        RINGS_HIT = 9,
+        GOLD_PLANES_UNLOCKED = 10,
+        BULLETS_FIRED = 11,
+        SILVER_EARNED = 12,
+        SUPPLY_DROPS = 13,
+        ITEMS_SPOTTED = 14,
+        BIRDS_KILLED = 15,
+    }
+
     public int mId;
     public string mName;
     public int mAchType;

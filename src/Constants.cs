@@ -1,0 +1,1 @@
+public static class Constants { public const int NUM_OBJECTIVES = 4; }
