@@ -57,7 +57,7 @@ public class StatManager : MonoBehaviour
                 continue;
 
             bool unlock = false;
-            switch (item.mAchType)
+            switch ((AchievementInfo.ACH_TYPE)item.mAchType)
             {
                 case AchievementInfo.ACH_TYPE.COMPLETED_MISSION:
                     {
