@@ -1,1 +1,10 @@
-public static class Constants { public const int NUM_OBJECTIVES = 4; }
+/// <summary>
+/// Game-wide constants.
+/// </summary>
+public static class Constants
+{
+    /// <summary>
+    /// Objectives, and so stars, per mission; the mission database holds four for each.
+    /// </summary>
+    public const int NUM_OBJECTIVES = 4;
+}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using eV;
 using UnityEngine.UI;
 using TMPro;
 using com.ootii.Messages;
