@@ -75,6 +75,7 @@ namespace UnityEngine
             foreach (Component c in source.mComponents.Skip(1).Where(c => !c.mDestroyed))
             {
                 var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                ApplyDefaults(copy);
                 copy.Attach(go);
                 go.mComponents.Add(copy);
                 if (c is Behaviour b) ((Behaviour)copy).enabled = b.enabled;
@@ -87,6 +88,30 @@ namespace UnityEngine
                 tt.mChildren.Add(cc.transform);
             }
             return go;
+        }
+
+        /// <summary>Unity's serializer never leaves a serialized field null: strings are empty,
+        /// arrays and lists empty, serializable classes and events constructed. A new component
+        /// gets these defaults, as in Unity; object references stay null.</summary>
+        internal static void ApplyDefaults(object o, int depth = 0)
+        {
+            for (Type t = o.GetType(); t != null && !EngineType(t) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.DeclaringType.Assembly == gStubs || !Serialized(f) || f.GetValue(o) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && depth < 7
+                             && (typeof(Events.UnityEventBase).IsAssignableFrom(ft) || ft.IsDefined(typeof(SerializableAttribute), false))
+                             && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object v = Activator.CreateInstance(ft);
+                        f.SetValue(o, v);
+                        ApplyDefaults(v, depth + 1);
+                    }
+                }
         }
 
         // The engine's own bookkeeping lives in these types; their fields are never copied.

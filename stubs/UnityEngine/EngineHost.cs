@@ -101,6 +101,9 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>Whether the object belongs to a prefab (an asset, not in any scene).</summary>
+        public static bool IsPrefab(GameObject go) => IsAsset(go);
+
         /// <summary>Every live scene object, for the host's click and screen commands.</summary>
         public static IEnumerable<GameObject> AllObjects(bool includeInactive) => LiveObjects(includeInactive);
 

@@ -126,6 +126,7 @@ namespace UnityEngine
                 foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.ApplyDefaults(c);
             c.Attach(this);
             mComponents.Add(c);
             EngineHost.Reconcile(c);

@@ -1,0 +1,88 @@
+// The player's stand-in for what a scene file sets on its components: object references that
+// are still empty after the layout are filled as the scene's objects would fill them: a
+// component the game has one of points at that one; a text, image, button or other piece gets
+// a child object of its own; art and sound get blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Wiring
+{
+    static readonly Assembly gGame = typeof(GameLogic).Assembly;
+
+    /// <summary>Wires every component under the root, and what it creates, recursively.</summary>
+    public static void WireTree(GameObject root)
+    {
+        var done = new HashSet<Component>();
+        bool more = true;
+        while (more)
+        {
+            more = false;
+            foreach (Component c in root.GetComponentsInChildren<Component>(true))
+                if (done.Add(c)) { Wire(c); more = true; }
+        }
+    }
+
+    /// <summary>Fills the empty references of one component.</summary>
+    public static void Wire(Component c)
+    {
+        for (Type t = c.GetType(); t != null && t.Assembly == gGame; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
+                if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
+                object v = f.GetValue(c);
+                if (v is Object o ? o : v != null) continue;
+                object filled = Fill(c, f.Name, f.FieldType);
+                if (filled != null) f.SetValue(c, filled);
+            }
+    }
+
+    static object Fill(Component owner, string fieldName, Type type)
+    {
+        if (Placeholder(type)) return Blank(type, fieldName);
+        string name = fieldName.StartsWith("m") && fieldName.Length > 1 && char.IsUpper(fieldName[1]) ? fieldName.Substring(1) : fieldName;
+        if (type == typeof(GameObject))
+            return fieldName.EndsWith("Prefab") ? EngineHost.NewPrefab(name) : Child(owner.transform, name);
+        if (type == typeof(Transform)) return Child(owner.transform, name).transform;
+        if (type == typeof(RectTransform)) return Child(owner.transform, name, typeof(RectTransform)).transform;
+        if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
+        Component own = owner.GetComponent(type);
+        if (own != null) return own;
+        if (type.Assembly == gGame || type == typeof(Camera))
+        {
+            Object existing = owner.transform.root.GetComponentsInChildren(type, true).FirstOrDefault();
+            if (existing == null && !EngineHost.IsPrefab(owner.gameObject))
+                existing = Object.FindObjectsOfType(type).FirstOrDefault()
+                    ?? EngineHost.AllObjects(true).SelectMany(g => g.GetComponents(type)).FirstOrDefault();
+            if (existing != null) return existing;
+        }
+        if (fieldName.EndsWith("Prefab")) return EngineHost.NewPrefab(name).AddComponent(type);
+        return Child(owner.transform, name).AddComponent(type);
+    }
+
+    public static GameObject Child(Transform parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static bool Placeholder(Type t) =>
+        typeof(Sprite).IsAssignableFrom(t) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Material)
+        || t == typeof(Mesh) || t == typeof(AnimationClip) || t == typeof(UnityEngine.Audio.AudioMixer) || t == typeof(UnityEngine.Audio.AudioMixerGroup)
+        || t == typeof(TMPro.TMP_FontAsset) || t == typeof(Shader);
+
+    static Object Blank(Type t, string name)
+    {
+        Object o = t == typeof(Shader) ? Shader.Find(name)
+            : t == typeof(Texture2D) || t == typeof(Texture) ? new Texture2D(4, 4)
+            : t == typeof(Material) ? new Material(Shader.Find("Standard"))
+            : (Object)Activator.CreateInstance(t, true);
+        o.name = name;
+        return o;
+    }
+}
