@@ -6,6 +6,7 @@ using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using eV;
 
 public static class Commands
 {
@@ -57,11 +58,33 @@ public static class Commands
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Prints the loaded scenes and the texts shown.</summary>
+    /// <summary>Prints the menu stack, top first, and the texts shown on the top menu; with no
+    /// menus yet, the loaded scenes and the texts shown.</summary>
     public static void Screen()
     {
-        for (int i = 0; i < SceneManager.sceneCount; i++) Console.WriteLine("scene: " + SceneManager.GetSceneAt(i).name);
-        foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.text.Length > 0))
-            Console.WriteLine("  text " + t.name + ": " + t.text);
+        MenuRoot[] stack = MenuStack();
+        if (stack.Length == 0)
+        {
+            for (int i = 0; i < SceneManager.sceneCount; i++) Console.WriteLine("scene: " + SceneManager.GetSceneAt(i).name);
+            Texts(UnityEngine.Object.FindObjectsOfType<TMP_Text>());
+            return;
+        }
+        Console.WriteLine("menus: " + string.Join(" > ", stack.Select(r => r.name)));
+        Texts(stack[0].GetComponentsInChildren<TMP_Text>());
+    }
+
+    static void Texts(TMP_Text[] texts)
+    {
+        foreach (TMP_Text t in texts.Where(t => t.isActiveAndEnabled && t.text.Length > 0))
+            Console.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
+    }
+
+    /// <summary>The menu stack of MenuManager, top first.</summary>
+    public static MenuRoot[] MenuStack()
+    {
+        MenuManager mm = UnityEngine.Object.FindObjectOfType<MenuManager>();
+        if (mm == null) return new MenuRoot[0];
+        var stack = (EvStack<MenuRoot>)typeof(MenuManager).GetField("mStack", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mm);
+        return Enumerable.Range(0, stack.Count()).Select(stack.GetAt).Reverse().ToArray();
     }
 }

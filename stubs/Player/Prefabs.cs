@@ -26,7 +26,12 @@ public static class Prefabs
                 Resources.Register((string)row["prefabname"], Aircraft((string)row["prefabname"]));
                 string locked = (string)row["prefablocked"];
                 if (Resources.Load<GameObject>(locked) == null)
-                    Resources.Register(locked, EngineHost.NewPrefab("Locked").AddComponent<LockedHelper>().gameObject);
+                {
+                    GameObject net = EngineHost.NewPrefab("Locked");
+                    net.AddComponent<LockedHelper>();
+                    Wiring.WireTree(net);
+                    Resources.Register(locked, net);
+                }
             }
             foreach (JsonData row in Database("Purchasable"))
             {

@@ -12,38 +12,24 @@ using UnityEngine.SceneManagement;
 
 public static class Scenes
 {
-    /// <summary>Every menu of the game, by the name it is pushed under, and its class.</summary>
-    public static readonly (string name, Type type)[] Menus =
-    {
-        ("MenuDataDownload", typeof(MenuDataDownload)), ("MenuAppLoading", typeof(MenuAppLoading)),
-        ("MenuMain", typeof(MenuMain)), ("MenuDailyReward", typeof(MenuDailyRewards)),
-        ("MenuMissions", typeof(MenuMissions)), ("MenuMissionObjectives", typeof(MenuMissionObjectives)),
-        ("MenuAircraftSelect", typeof(MenuAircraftSelect)), ("MenuUpgrades", typeof(MenuUpgrades)),
-        ("MenuControlStyle", typeof(MenuControlStyle)), ("MenuLoadMission", typeof(MenuLoadMission)),
-        ("MenuPreMission", typeof(MenuPreMission)), ("MenuGameRunning", typeof(MenuGameRunning)),
-        ("MenuPause", typeof(MenuPause)), ("MenuFail", typeof(MenuFail)),
-        ("MenuMissionResults", typeof(MenuMissionResults)), ("MenuMissionCleanup", typeof(MenuMissionCleanup)),
-        ("MenuRankUp", typeof(MenuRankUp)), ("MenuScramble", typeof(MenuScramble)),
-        ("MenuScrambleObjectives", typeof(MenuScrambleObjectives)), ("MenuScrambleResults", typeof(MenuScrambleResults)),
-        ("MenuScrambleAward", typeof(MenuScrambleAward)), ("MenuStore", typeof(MenuStore)),
-        ("MenuBuyGold", typeof(MenuBuyGold)), ("MenuUpSell", typeof(MenuUpSell)),
-        ("MenuSupplyDrop", typeof(MenuSupplyDrop)), ("MenuAds", typeof(MenuAds)),
-        ("MenuAchievementAward", typeof(MenuAchievementAward)), ("MenuMedals", typeof(MenuMedals)),
-        ("MenuOptions", typeof(MenuOptions)), ("MenuSyncDatabases", typeof(MenuSyncDatabases)),
-        ("MenuSyncProfConfirm", typeof(MenuSyncProfConfirm)), ("MenuDialogNotification", typeof(MenuDialogNotification)),
-        ("MenuFacebook", typeof(MenuFacebook)), ("MenuRateUs", typeof(MenuRateUs)), ("MenuHangar", typeof(MenuHangar)),
-        ("MenuTest", typeof(MenuTest)),
-    };
-
-    /// <summary>Menus that show the top bar with the profile's money and rank.</summary>
-    static readonly string[] TopBarMenus = { "MenuMain", "MenuMissions", "MenuAircraftSelect", "MenuUpgrades", "MenuStore", "MenuSupplyDrop", "MenuMedals", "MenuScramble" };
-
     public static void Register()
     {
         SceneManager.Register("Bootup", BuildBootup);
         SceneManager.Register("Main", BuildMain);
         SceneManager.Register("Hangar", BuildHangar);
+        Layouts();
         Prefabs.Register();
+    }
+
+    /// <summary>What the scenes set up around the game's components, by type.</summary>
+    static void Layouts()
+    {
+        // Every camera script sits on a camera the CameraManager knows through its CameraHelper.
+        Wiring.Layout<CamBase>(c =>
+        {
+            if (c.GetComponent<Camera>() == null) c.gameObject.AddComponent<Camera>();
+            if (c.GetComponent<CameraHelper>() == null) c.gameObject.AddComponent<CameraHelper>();
+        });
     }
 
     public static void LoadBootup() => SceneManager.LoadFirstScene("Bootup");
@@ -77,13 +63,7 @@ public static class Scenes
         Wiring.Child(app.transform, "TargetIndicators", typeof(PathologicalGames.SpawnPool));
 
         var ui = new GameObject("UI", typeof(RectTransform), typeof(Canvas), typeof(MenuManager));
-        foreach (var (name, type) in Menus)
-        {
-            var root = Wiring.Child(ui.transform, name, typeof(RectTransform), typeof(MenuRoot));
-            var menu = Wiring.Child(root.transform, type.Name, typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), type);
-            if (TopBarMenus.Contains(name)) Wiring.Child(menu.transform, "TopBar", typeof(RectTransform), typeof(MenuTopBar));
-            menu.SetActive(false);
-        }
+        Menus.Build(ui.transform);
         Wiring.WireTree(app);
         Wiring.WireTree(ui);
     }

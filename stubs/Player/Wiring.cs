@@ -12,6 +12,11 @@ using Object = UnityEngine.Object;
 public static class Wiring
 {
     static readonly Assembly gGame = typeof(GameLogic).Assembly;
+    static readonly Dictionary<Type, Action<Component>> gLayouts = new Dictionary<Type, Action<Component>>();
+
+    /// <summary>Registers what a scene sets up for every component of the type (and its
+    /// subtypes) before its references are filled: children it looks up, values it needs.</summary>
+    public static void Layout<T>(Action<T> layout) where T : Component => gLayouts[typeof(T)] = c => layout((T)c);
 
     /// <summary>Wires every component under the root, and what it creates, recursively.</summary>
     public static void WireTree(GameObject root)
@@ -29,6 +34,8 @@ public static class Wiring
     /// <summary>Fills the empty references of one component.</summary>
     public static void Wire(Component c)
     {
+        for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+            if (gLayouts.TryGetValue(t, out Action<Component> layout)) layout(c);
         for (Type t = c.GetType(); t != null && t.Assembly == gGame; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
