@@ -39,6 +39,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Resources.Reset();
             Input.Reset();
+            PlayerPrefs.Forget();
             ResetHook?.Invoke();
         }
         /// <summary>Lets other stand-ins (message dispatch, pools, tweens) clear their state on Reset.</summary>

@@ -7,17 +7,20 @@ using Xunit;
 public class CoreTests : EngineTest
 {
     [Fact]
-    public void BootupShowsLoadingAndLoadsMain()
+    public void FirstStartReachesMainMenuAndSecondStartLoadsTheProfile()
     {
-        Scenes.Register();
-        Scenes.LoadBootup();
-        EngineHost.Step();
-        Assert.Equal("Loading game...", Object.FindObjectOfType<Bootup>().mMessage.text);
+        StartGame();
+        Assert.Equal("MenuMain", MenuManager.Instance.CurMenuName);
+        Assert.False(SceneManager.GetSceneByName("Bootup").isLoaded);
+        Assert.True(Directory.Exists(GameLogic.GetSavePath()));
+        var game = Object.FindObjectOfType<GameLogic>();
+        game.Profile.mSilver = 4242;
+        game.SaveProfile(false);
 
-        EngineHost.Run(0.5f);
+        EngineHost.Reset();
+        StartGame();
 
-        Assert.True(SceneManager.GetSceneByName("Main").isLoaded);
-        Assert.True(SceneManager.GetSceneByName("Bootup").isLoaded);
+        Assert.Equal(4242, Object.FindObjectOfType<GameLogic>().Profile.mSilver);
     }
 
     [Fact]

@@ -11,6 +11,16 @@ public abstract class EngineTest : IDisposable
     {
         EngineHost.Reset();
         Application.persistentDataPath = mDataDir;
+        GameSparks.Core.GS.DataFolder = Path.Combine(mDataDir, "server");
+    }
+
+    /// <summary>Starts the game as the player does and runs until the main menu is up.</summary>
+    protected static void StartGame()
+    {
+        Scenes.Register();
+        Scenes.LoadBootup();
+        for (int i = 0; i < 600 && MenuManager.Instance?.CurMenuName != "MenuMain"; i++) EngineHost.Step();
+        EngineHost.Run(0.5f);
     }
 
     public void Dispose()
