@@ -53,7 +53,9 @@ public static class Scenes
         Wiring.Child(app.transform, "StatManager", typeof(StatManager));
         Wiring.Child(app.transform, "AdManager", typeof(InternetChecker), typeof(AdManager2))
             .GetComponent<InternetChecker>().mPingAddress = "127.0.0.1";
-        Wiring.Child(app.transform, "NotificationManager", typeof(NotificationManager));
+        var notify = Wiring.Child(app.transform, "NotificationManager", typeof(NotificationManager)).GetComponent<NotificationManager>();
+        for (int i = 0; i < 3; i++)
+            notify.mMessages.Add(new NotificationManager.NOTIFY_MESSAGE { title = "Notify/Title" + i, message = "Notify/Message" + i });
         Wiring.Child(app.transform, "BundleManager", typeof(BundleManager));
         Wiring.Child(app.transform, "MixerChannelManager", typeof(MixerChannelManager));
         Wiring.Child(app.transform, "ContextManager", typeof(ContextManager));
