@@ -12,6 +12,8 @@ public static class Program
         for (int i = 0; i < args.Length - 1; i++)
             if (args[i] == "--data") Application.persistentDataPath = Path.GetFullPath(args[i + 1]);
 
+        // The game server's stand-in keeps what it stores beside the device's files.
+        GameSparks.Core.GS.DataFolder = Path.Combine(Application.persistentDataPath, "server");
         Scenes.Register();
         Scenes.LoadBootup();
         EngineHost.Step();
