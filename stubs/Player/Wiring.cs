@@ -16,7 +16,11 @@ public static class Wiring
 
     /// <summary>Registers what a scene sets up for every component of the type (and its
     /// subtypes) before its references are filled: children it looks up, values it needs.</summary>
-    public static void Layout<T>(Action<T> layout) where T : Component => gLayouts[typeof(T)] = c => layout((T)c);
+    public static void Layout<T>(Action<T> layout) where T : Component
+    {
+        gLayouts.TryGetValue(typeof(T), out Action<Component> before);
+        gLayouts[typeof(T)] = before + (c => layout((T)c));
+    }
 
     /// <summary>Wires every component under the root, and what it creates, recursively.</summary>
     public static void WireTree(GameObject root)
