@@ -14,6 +14,7 @@ public static class Scenes
 {
     public static void Register()
     {
+        Wiring.ClearLayouts();
         SceneManager.Register("Bootup", BuildBootup);
         SceneManager.Register("Main", BuildMain);
         SceneManager.Register("Hangar", BuildHangar);

@@ -16,6 +16,8 @@ public static class Wiring
 
     /// <summary>Registers what a scene sets up for every component of the type (and its
     /// subtypes) before its references are filled: children it looks up, values it needs.</summary>
+    public static void ClearLayouts() => gLayouts.Clear();
+
     public static void Layout<T>(Action<T> layout) where T : Component
     {
         gLayouts.TryGetValue(typeof(T), out Action<Component> before);
