@@ -141,4 +141,17 @@ public class AppTests : EngineTest
         Assert.True(bundles.BundleMatchesDiskVersion("planes", 3));
         Assert.True(bundles.BundleIsReady("planes"));
     }
+
+    [Fact]
+    public void RatingPromptAnsweredNoThanksIsNotShownAgain()
+    {
+        StartGame();
+        Game.RequestShowRateUs();
+        Assert.True(Game.NeedShowRateUs());
+
+        GameServices.Instance.ShowRateUs();
+        MNRateUsPopup.TestHookAnswer(MNDialogResult.DECLINED);
+        Assert.False(Game.NeedShowRateUs());
+        Assert.False(Game.Profile.mCanShowRateUs);
+    }
 }
