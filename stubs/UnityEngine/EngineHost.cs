@@ -110,7 +110,7 @@ namespace UnityEngine
 
         // --- object registry ---
 
-        internal static void Register(GameObject go) { gObjects.Add(go); if (gSuspend > 0 && SceneManager.BuildingAsset) go.mAsset = true; }
+        internal static void Register(GameObject go) => gObjects.Add(go);
 
         internal static SceneManagement.Scene.Data SceneForNewObject() => SceneManager.BuildingData ?? SceneManager.ActiveData;
 

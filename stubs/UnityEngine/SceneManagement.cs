@@ -42,7 +42,6 @@ namespace UnityEngine.SceneManagement
         static readonly List<(string name, LoadSceneMode mode, AsyncOperation op, int frame)> gPending = new List<(string, LoadSceneMode, AsyncOperation, int)>();
         static Scene.Data gActive;
         internal static Scene.Data BuildingData;
-        internal static bool BuildingAsset => false;
         internal static readonly Scene.Data DontDestroyScene = new Scene.Data { name = "DontDestroyOnLoad", isLoaded = true, buildIndex = -1 };
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
