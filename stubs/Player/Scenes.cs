@@ -47,10 +47,10 @@ public static class Scenes
     static void BuildMain()
     {
         var app = new GameObject("App");
-        var game = Wiring.Child(app.transform, "GameLogic", typeof(PlayerStat), typeof(GameLogic)).GetComponent<GameLogic>();
+        // StatManager reads the profile and the tallies from GameLogic and PlayerStat beside it.
+        var game = Wiring.Child(app.transform, "GameLogic", typeof(PlayerStat), typeof(GameLogic), typeof(StatManager)).GetComponent<GameLogic>();
         Wiring.Child(app.transform, "GameServices", typeof(GameServices));
         Wiring.Child(app.transform, "GameSparks", typeof(GameSparksUnity));
-        Wiring.Child(app.transform, "StatManager", typeof(StatManager));
         Wiring.Child(app.transform, "AdManager", typeof(InternetChecker), typeof(AdManager2))
             .GetComponent<InternetChecker>().mPingAddress = "127.0.0.1";
         Wiring.Child(app.transform, "NotificationManager", typeof(NotificationManager));
@@ -61,6 +61,9 @@ public static class Scenes
         Wiring.Child(app.transform, "EventSystem", typeof(EventSystem));
         Wiring.Child(app.transform, "MainCamera", typeof(CameraManager)).tag = "MainCamera";
         Wiring.Child(app.transform, "TargetIndicators", typeof(PathologicalGames.SpawnPool));
+        Wiring.Child(app.transform, "ProjectileBullet", typeof(PathologicalGames.SpawnPool));
+        Wiring.Child(app.transform, "InteractPool", typeof(PathologicalGames.SpawnPool)).GetComponent<PathologicalGames.SpawnPool>().poolName = "InteractPool";
+        game.mEmptyGunPrefab = Prefabs.EmptyGun;
 
         var ui = new GameObject("UI", typeof(RectTransform), typeof(Canvas), typeof(MenuManager));
         Menus.Build(ui.transform);

@@ -13,10 +13,18 @@ public static class Wiring
 {
     static readonly Assembly gGame = typeof(GameLogic).Assembly;
     static readonly Dictionary<Type, Action<Component>> gLayouts = new Dictionary<Type, Action<Component>>();
+    static readonly HashSet<(Type, string)> gEmpty = new HashSet<(Type, string)>();
 
     /// <summary>Registers what a scene sets up for every component of the type (and its
     /// subtypes) before its references are filled: children it looks up, values it needs.</summary>
     public static void Layout<T>(Action<T> layout) where T : Component => gLayouts[typeof(T)] = c => layout((T)c);
+
+    /// <summary>Names fields of T that the game sets at run time (owners, targets): a scene or
+    /// prefab leaves them empty, so Wire does too.</summary>
+    public static void Empty<T>(params string[] fields) where T : Component
+    {
+        foreach (string f in fields) gEmpty.Add((typeof(T), f));
+    }
 
     /// <summary>Wires every component under the root, and what it creates, recursively.</summary>
     public static void WireTree(GameObject root)
@@ -40,7 +48,7 @@ public static class Wiring
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
-                if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
+                if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || gEmpty.Contains((t, f.Name))) continue;
                 object v = f.GetValue(c);
                 if (v is Object o ? o : v != null) continue;
                 object filled = Fill(c, f.Name, f.FieldType);
