@@ -7,7 +7,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 using Notifications = Assets.SimpleAndroidNotifications.NotificationManager;
 
-public class AppTests : EngineTest
+public class AppTests : FlightTest
 {
     static GameLogic Game => UnityEngine.Object.FindObjectOfType<GameLogic>();
 
@@ -88,15 +88,15 @@ public class AppTests : EngineTest
     }
 
     [Fact]
-    public void AdsAreOfferedOnlyAfterAMissionStartAndNeverWithNoAds()
+    public void AdsAreOfferedOncePerMissionStartAndNeverWithNoAds()
     {
-        StartGame();
-        Assert.False(Game.CheckForAds());
-
-        Game.Profile.mMissionsStarted = 1;
-        typeof(GameLogic).GetField("mHasStartedMissionForAd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Game, true);
+        Spawn(new Vector3(0f, 100f, 0f), Quaternion.identity, false);
         Assert.Contains(true, Enumerable.Range(0, 40).Select(i => Game.CheckForAds()));
 
+        Game.OnWatchedAd();
+        Assert.DoesNotContain(true, Enumerable.Range(0, 40).Select(i => Game.CheckForAds()));
+
+        Game.PrepMission();
         Game.Profile.AddPurchasable(12001000);
         Assert.DoesNotContain(true, Enumerable.Range(0, 40).Select(i => Game.CheckForAds()));
     }
