@@ -1,11 +1,14 @@
 // The player's typed commands: wait S, click Type.Method [args], screen, quit.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using eV;
 
 public static class Commands
@@ -34,22 +37,34 @@ public static class Commands
         }
     }
 
-    /// <summary>Calls a public method on the active component of that type, as a wired button.</summary>
+    /// <summary>Calls a public method on the active component of that type, as a wired button:
+    /// the top menu's first one (else the first anywhere), or with Type[N] the top menu's Nth,
+    /// as `screen` numbers them. A pointer-event parameter (a tap) needs no argument.</summary>
     public static void Click(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
         if (dot < 0) { Console.WriteLine("usage: click Type.Method [args]"); return; }
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        Component comp = EngineHost.AllObjects(false).SelectMany(g => g.GetComponents<Component>())
-            .FirstOrDefault(c => c.GetType().Name == typeName && (!(c is Behaviour b) || b.isActiveAndEnabled));
-        if (comp == null) { Console.WriteLine("no active " + typeName); return; }
+        int index = -1, open = typeName.IndexOf('[');
+        if (open > 0 && typeName.EndsWith("]") && int.TryParse(typeName.Substring(open + 1, typeName.Length - open - 2), out index))
+            typeName = typeName.Substring(0, open);
+        Component[] inMenu = OnTopMenu<Component>().Where(c => c.GetType().Name == typeName).ToArray();
+        Component comp = index >= 0 ? inMenu.ElementAtOrDefault(index)
+            : inMenu.FirstOrDefault() ?? EngineHost.AllObjects(false).SelectMany(g => g.GetComponents<Component>())
+                .FirstOrDefault(c => c.GetType().Name == typeName && Active(c));
+        if (comp == null) { Console.WriteLine("no active " + typeName + (index >= 0 ? "[" + index + "] on the top menu" : "")); return; }
         MethodInfo m = comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length);
+            .FirstOrDefault(x => x.Name == methodName && x.GetParameters().Count(p => !IsTap(p)) == args.Length);
         if (m == null) { Console.WriteLine("no method " + methodName + " with " + args.Length + " arguments on " + typeName); return; }
-        object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        int next = 0;
+        object[] values = m.GetParameters().Select(p => IsTap(p) ? new PointerEventData(EventSystem.current) : Convert(args[next++], p.ParameterType)).ToArray();
         try { m.Invoke(comp, values); }
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
     }
+
+    static bool IsTap(ParameterInfo p) => typeof(BaseEventData).IsAssignableFrom(p.ParameterType);
+
+    static bool Active(Component c) => !(c is Behaviour b) ? c.gameObject.activeInHierarchy : b.isActiveAndEnabled;
 
     static object Convert(string s, Type t)
     {
@@ -58,8 +73,9 @@ public static class Commands
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Prints the menu stack, top first, and the texts shown on the top menu; with no
-    /// menus yet, the loaded scenes and the texts shown.</summary>
+    /// <summary>Prints the menu stack, top first, the texts shown on the top menu, and its
+    /// buttons, toggles and sliders numbered for click; with no menus yet, the loaded scenes and the
+    /// texts shown.</summary>
     public static void Screen()
     {
         MenuRoot[] stack = MenuStack();
@@ -70,13 +86,36 @@ public static class Commands
             return;
         }
         Console.WriteLine("menus: " + string.Join(" > ", stack.Select(r => r.name)));
-        Texts(stack[0].GetComponentsInChildren<TMP_Text>());
+        Texts(OnTopMenu<TMP_Text>());
+        foreach (var group in OnTopMenu<Selectable>().Where(s => s is Button || s is Toggle || s is Slider).GroupBy(s => s.GetType().Name))
+            foreach (var (s, i) in group.Select((s, i) => (s, i)))
+                Console.WriteLine("  " + group.Key + "[" + i + "] " + Label(s));
     }
 
-    static void Texts(TMP_Text[] texts)
+    static void Texts(IEnumerable<TMP_Text> texts)
     {
         foreach (TMP_Text t in texts.Where(t => t.isActiveAndEnabled && t.text.Length > 0))
             Console.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
+    }
+
+    /// <summary>A button's name, what it calls when wired, and the texts on it (or on the list
+    /// item it belongs to).</summary>
+    static string Label(Selectable s)
+    {
+        UnityEngine.Events.UnityEventBase e = s is Button b ? b.onClick : s is Toggle t ? t.onValueChanged : (UnityEngine.Events.UnityEventBase)((Slider)s).onValueChanged;
+        string calls = string.Join(", ", Enumerable.Range(0, e.GetPersistentEventCount())
+            .Select(i => e.GetPersistentTarget(i).GetType().Name + "." + e.GetPersistentMethodName(i)));
+        Transform owner = s.GetComponentsInChildren<TMP_Text>().Any() || s.transform.parent == null || !s.transform.parent.name.EndsWith("(Clone)") ? s.transform : s.transform.parent;
+        string texts = string.Join(" | ", owner.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => t.text.Replace("\n", " ")));
+        return s.name + (s is Toggle tg && tg.isOn ? " (on)" : "") + (s is Slider sl ? " " + sl.value.ToString(CultureInfo.InvariantCulture) : "") + (s.IsInteractable() ? "" : " (disabled)")
+            + (calls.Length > 0 ? " -> " + calls : "") + (texts.Length > 0 ? ": " + texts : "");
+    }
+
+    /// <summary>The active components of the type on the top menu, in hierarchy order.</summary>
+    static T[] OnTopMenu<T>()
+    {
+        MenuRoot top = MenuManager.Instance != null ? MenuManager.Instance.Top() : null;
+        return top == null ? new T[0] : top.GetComponentsInChildren<T>().Where(c => Active(c as Component)).ToArray();
     }
 
     /// <summary>The menu stack of MenuManager, top first.</summary>

@@ -12,11 +12,16 @@ using Object = UnityEngine.Object;
 public static class Wiring
 {
     static readonly Assembly gGame = typeof(GameLogic).Assembly;
-    static readonly Dictionary<Type, Action<Component>> gLayouts = new Dictionary<Type, Action<Component>>();
+    static readonly Dictionary<Type, Dictionary<MethodInfo, Action<Component>>> gLayouts = new Dictionary<Type, Dictionary<MethodInfo, Action<Component>>>();
 
     /// <summary>Registers what a scene sets up for every component of the type (and its
-    /// subtypes) before its references are filled: children it looks up, values it needs.</summary>
-    public static void Layout<T>(Action<T> layout) where T : Component => gLayouts[typeof(T)] = c => layout((T)c);
+    /// subtypes) before its references are filled: children it looks up, values it needs.
+    /// A type may have layouts from several places; registering the same one again replaces it.</summary>
+    public static void Layout<T>(Action<T> layout) where T : Component
+    {
+        if (!gLayouts.TryGetValue(typeof(T), out var layouts)) gLayouts[typeof(T)] = layouts = new Dictionary<MethodInfo, Action<Component>>();
+        layouts[layout.Method] = c => layout((T)c);
+    }
 
     /// <summary>Wires every component under the root, and what it creates, recursively.</summary>
     public static void WireTree(GameObject root)
@@ -35,7 +40,7 @@ public static class Wiring
     public static void Wire(Component c)
     {
         for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-            if (gLayouts.TryGetValue(t, out Action<Component> layout)) layout(c);
+            if (gLayouts.TryGetValue(t, out var layouts)) foreach (Action<Component> layout in layouts.Values) layout(c);
         for (Type t = c.GetType(); t != null && t.Assembly == gGame; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
@@ -53,7 +58,7 @@ public static class Wiring
         if (Placeholder(type)) return Blank(type, fieldName);
         string name = fieldName.StartsWith("m") && fieldName.Length > 1 && char.IsUpper(fieldName[1]) ? fieldName.Substring(1) : fieldName;
         if (type == typeof(GameObject))
-            return fieldName.EndsWith("Prefab") ? EngineHost.NewPrefab(name) : Child(owner.transform, name);
+            return fieldName.EndsWith("Prefab") ? Prefab(name) : Child(owner.transform, name);
         if (type == typeof(Transform)) return Child(owner.transform, name).transform;
         if (type == typeof(RectTransform)) return Child(owner.transform, name, typeof(RectTransform)).transform;
         if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return null;
@@ -61,14 +66,25 @@ public static class Wiring
         if (own != null) return own;
         if (type.Assembly == gGame || type == typeof(Camera))
         {
-            Object existing = owner.transform.root.GetComponentsInChildren(type, true).FirstOrDefault();
+            // Each menu's pieces are its own (a field gets its own child), and no menu's piece
+            // stands for the scene's one instance.
+            Object existing = Menu(owner.transform) != null ? null : owner.transform.root.GetComponentsInChildren(type, true).FirstOrDefault();
             if (existing == null && !EngineHost.IsPrefab(owner.gameObject))
-                existing = Object.FindObjectsOfType(type).FirstOrDefault()
-                    ?? EngineHost.AllObjects(true).SelectMany(g => g.GetComponents(type)).FirstOrDefault();
+                existing = Object.FindObjectsOfType(type).Concat(EngineHost.AllObjects(true).SelectMany(g => g.GetComponents(type)))
+                    .FirstOrDefault(o => Menu(((Component)o).transform) == null);
             if (existing != null) return existing;
         }
-        if (fieldName.EndsWith("Prefab")) return EngineHost.NewPrefab(name).AddComponent(type);
+        if (fieldName.EndsWith("Prefab")) return Prefab(name, type).GetComponent(type);
         return Child(owner.transform, name).AddComponent(type);
+    }
+
+    /// <summary>A prefab with the components, laid out and wired as the scene's own objects.</summary>
+    public static GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject go = EngineHost.NewPrefab(name);
+        foreach (Type t in components) go.AddComponent(t);
+        WireTree(go);
+        return go;
     }
 
     public static GameObject Child(Transform parent, string name, params Type[] components)
@@ -77,6 +93,8 @@ public static class Wiring
         go.transform.SetParent(parent, false);
         return go;
     }
+
+    static Transform Menu(Transform t) => t.GetComponentsInParent<eV.MenuRoot>(true).FirstOrDefault()?.transform;
 
     static bool Placeholder(Type t) =>
         typeof(Sprite).IsAssignableFrom(t) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Material)
