@@ -320,7 +320,7 @@ public class MenuMissionObjectives : MenuBaseGame
 	
 	int StarValueRankVideo(int i)
 	{
-		float mult = 1.0f + (game.Profile.GetPctBonus() / 100);
+		float mult = 1.0f + (game.Profile.GetPctBonus() / 100f);
 		return (int)Mathf.Round(StarValueRank(i) * mult);
 	}
 	

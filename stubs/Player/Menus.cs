@@ -10,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public static class Menus
 {
@@ -61,6 +62,15 @@ public static class Menus
     {
         // The rank badges (GameLogic holds them for the top bar and the rank-up screen), one a rank.
         Wiring.Layout<GameLogic>(g => { if (g.mRankSprites.Length == 0) g.mRankSprites = Blanks("Rank", RanksInfoList.CreateFromResource("Databases/Ranks").GetNumItems()); });
+        // StatManager (which the purchases and the medals rely on) reads GameLogic and PlayerStat
+        // from its own object, so the scene holds it on the GameLogic object.
+        Wiring.Layout<StatManager>(s =>
+        {
+            GameLogic game = s.transform.root.GetComponentInChildren<GameLogic>(true);
+            if (game == null || game.gameObject == s.gameObject) return;
+            Object.DestroyImmediate(s);
+            if (game.GetComponent<StatManager>() == null) game.gameObject.AddComponent<StatManager>();
+        });
         Wiring.Layout<TickerText>(t => Own<TextMeshProUGUI>(t));
         Wiring.Layout<MenuTopBar>(b =>
         {
@@ -76,6 +86,8 @@ public static class Menus
         Wiring.Layout<MenuMain>(m =>
         {
             m.mExitConfirmationBox = Hidden(m, "ExitConfirmationBox");
+            Button(m.mExitConfirmationBox, "BtnExit", m, "OnExit");
+            Button(m.mExitConfirmationBox, "BtnCancelExit", m, "OnCancelExit");
             Button(m, "BtnMissions", m, "OnMissions");
             Button(m, "BtnScramble", m, "OnScramble");
             Button(m, "BtnFreeFlight", m, "OnFreeFlight");
@@ -97,7 +109,7 @@ public static class Menus
 
         Wiring.Layout<MenuMissions>(m =>
         {
-            m.mHelpDialog = Hidden(m, "HelpDialog").AddComponent<CanvasGroupFader>();
+            m.mHelpDialog = Help(m);
             m.mRegionDotPrefab = Wiring.Prefab("RegionDot", typeof(Button));
             Wiring.Child(m.mRegionDotPrefab.transform, "Dot", typeof(Image));
             m.mMissionItemPrefab = Item<UiMissionItem>("MissionItem", typeof(Toggle));
@@ -270,11 +282,10 @@ public static class Menus
             m.mItemPrefab = Item<UiMedalItem>("MedalItem");
             m.mScrollRect2 = Scroll(m, 1, 0, out RectTransform content);
             m.mContentRoot = content;
-            Button(m, "BtnBack", m, "OnBack");
         });
         Wiring.Layout<UiMedalItem>(i =>
         {
-            Wiring.Child(i.transform, "Button", typeof(Button));
+            Wiring.Child(i.transform, "BtnMedal", typeof(Button));
             i.mSelected = Hidden(i, "Selected");
             Text(i.mLocked = Wiring.Child(i.transform, "Locked"), "TxtLocked").text = "Locked";
         });
@@ -324,6 +335,41 @@ public static class Menus
         });
         Wiring.Layout<DisplayAppVersion>(d => d.mText = d.GetComponent<TextMeshProUGUI>());
 
+        // The mission run's menus: stars and objectives as many as a mission has.
+        Wiring.Layout<MenuMissionResults>(m =>
+        {
+            m.mStarInitial = Row<Transform>(m, "StarInitial", Constants.NUM_OBJECTIVES).Select(t => t.gameObject).ToArray();
+            m.mStarSubsequent = Row<Transform>(m, "StarSubsequent", Constants.NUM_OBJECTIVES).Select(t => t.gameObject).ToArray();
+            m.mStarPrevious = Row<Transform>(m, "StarPrevious", Constants.NUM_OBJECTIVES).Select(t => t.gameObject).ToArray();
+            m.mObjectives = Row<TextMeshProUGUI>(m, "Objective", Constants.NUM_OBJECTIVES);
+            m.mRewards = Row<TickerText>(m, "Reward", Constants.NUM_OBJECTIVES);
+        });
+        Wiring.Layout<MenuScrambleObjectives>(m =>
+        {
+            m.mStars = Row<Image>(m, "Star", Constants.NUM_OBJECTIVES);
+            m.mObjectives = Row<TextMeshProUGUI>(m, "Objective", Constants.NUM_OBJECTIVES);
+            m.mRewards = Row<TickerText>(m, "Reward", Constants.NUM_OBJECTIVES);
+        });
+        Wiring.Layout<MenuPause>(m =>
+        {
+            m.mStars = Row<Transform>(m, "Star", Constants.NUM_OBJECTIVES).Select(t => t.gameObject).ToList();
+            m.mTxtObjectives = Row<TextMeshProUGUI>(m, "Objective", Constants.NUM_OBJECTIVES).ToList();
+        });
+        // The debug panel's star toggles: the mission's stars and the bonus one (PlayerStat's five).
+        Wiring.Layout<MenuGameRunning>(m => m.mToggleStars = Row<Toggle>(m, "ToggleStar", 5));
+        Wiring.Layout<MenuScramble>(m =>
+        {
+            m.mHelpDialog = Help(m);
+            m.mScrambleItemPrefab = Item<UiScrambleItem>("ScrambleItem", typeof(Toggle), typeof(UIStarLock));
+            m.mScrollRect2 = Scroll(m, 1, 0, out RectTransform content);
+            m.mContent = content;
+            m.mNoScrambleWarning = Hidden(m, "NoScrambleWarning");
+            m.mLoadingBox = Hidden(m, "LoadingBox");
+            m.mErrorBox = Hidden(m, "ErrorBox");
+            m.mConfirmationBox = Hidden(m, "ConfirmationBox").AddComponent<ConfirmationBox>().gameObject;
+        });
+        Wiring.Layout<UIStarLock>(l => Text(l.mStarLock = Hidden(l, "StarLock"), "TxtLocked").text = "Locked");
+
         Wiring.Layout<MenuSyncProfConfirm>(m =>
         {
             Button(m, "BtnUseCloud", m, "OnUseCloud");
@@ -355,6 +401,14 @@ public static class Menus
     /// <summary>A list-item prefab with the component (after the others), laid out and wired.</summary>
     static T Item<T>(string name, params Type[] others) where T : Component =>
         Wiring.Prefab(name, others.Append(typeof(T)).ToArray()).GetComponent<T>();
+
+    /// <summary>A help pop-up, hidden until faded in, that its button fades out.</summary>
+    static CanvasGroupFader Help(Component menu)
+    {
+        CanvasGroupFader help = Hidden(menu, "HelpDialog").AddComponent<CanvasGroupFader>();
+        Button(help, "BtnCloseHelp", help, "FadeOut");
+        return help;
+    }
 
     static T Own<T>(Component c) where T : Component => c.GetComponent<T>() ?? c.gameObject.AddComponent<T>();
 

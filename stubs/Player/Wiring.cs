@@ -17,6 +17,8 @@ public static class Wiring
     /// <summary>Registers what a scene sets up for every component of the type (and its
     /// subtypes) before its references are filled: children it looks up, values it needs.
     /// A type may have layouts from several places; registering the same one again replaces it.</summary>
+    public static void ClearLayouts() => gLayouts.Clear();
+
     public static void Layout<T>(Action<T> layout) where T : Component
     {
         if (!gLayouts.TryGetValue(typeof(T), out var layouts)) gLayouts[typeof(T)] = layouts = new Dictionary<MethodInfo, Action<Component>>();
