@@ -8,7 +8,6 @@ using eV;
 using eV.Audio;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -99,6 +98,7 @@ public static class Menus
 
         Wiring.Layout<MenuDailyRewards>(m =>
         {
+            // The five days' rewards (the code's own fallback values); the fifth is gold.
             m.mRewardValues = new[] { 100, 200, 300, 400, 250 };
             m.mDailyReward = Item<UiDailyRewardItem>("DailyReward");
             m.mDailyRewardToday = Item<UiDailyRewardItem>("DailyRewardToday");
@@ -155,6 +155,8 @@ public static class Menus
             m.mLayoutGroup = content.gameObject.AddComponent<HorizontalLayoutGroup>();
             m.mLoadingBox = Hidden(m, "LoadingBox", typeof(CanvasGroup));
             m.mGoError = Hidden(m, "GoError");
+            m.mGoLoading = Hidden(m, "GoLoading");
+            m.mLoadingSlider = Wiring.Child(m.mGoLoading.transform, "LoadingSlider", typeof(Slider)).GetComponent<Slider>();
             m.mBtnFly = Button(m, "BtnFly", m, "OnSelect");
             m.mBtnBuy = Button(m, "BtnBuy", m, "OnPurchase");
             m.mBtnUpgrade = Button(m, "BtnUpgrade", m, "OnUpgrade");
@@ -207,7 +209,8 @@ public static class Menus
             m.mScrollRect2 = Scroll(m, 1, 0, out RectTransform content);
             m.mContentRoot = content;
         });
-        // A store card's (and a gold pack's, category 1) first child holds one icon a package, named as its resource, hidden.
+        // A store card's first child holds an icon for each package, named as its resource, hidden
+        // until its package is shown; the same for a gold pack's card (category 1).
         Wiring.Layout<StoreItem>(s => Icons(s, (int)eCategoryType.STORE_PACKAGE));
         Wiring.Layout<MenuBuyGold>(m =>
         {
