@@ -23,6 +23,7 @@ public class AppTests : FlightTest
         StartGame();
 
         Assert.Equal("Cached Texan", Game.CurAircraftInfo.mName);
+        AircraftInfoList.CreateFromJson(Resources.Load<TextAsset>("Databases/Aircraft").text); // the list is shared
     }
 
     [Fact]
