@@ -19,6 +19,7 @@ public static class Scenes
         SceneManager.Register("Main", BuildMain);
         SceneManager.Register("Hangar", BuildHangar);
         Layouts();
+        Missions.Register();
         Prefabs.Register();
     }
 
@@ -48,10 +49,9 @@ public static class Scenes
     static void BuildMain()
     {
         var app = new GameObject("App");
-        var game = Wiring.Child(app.transform, "GameLogic", typeof(PlayerStat), typeof(GameLogic)).GetComponent<GameLogic>();
+        var game = Wiring.Child(app.transform, "GameLogic", typeof(PlayerStat), typeof(GameLogic), typeof(StatManager)).GetComponent<GameLogic>();
         Wiring.Child(app.transform, "GameServices", typeof(GameServices));
         Wiring.Child(app.transform, "GameSparks", typeof(GameSparksUnity));
-        Wiring.Child(app.transform, "StatManager", typeof(StatManager));
         Wiring.Child(app.transform, "AdManager", typeof(InternetChecker), typeof(AdManager2))
             .GetComponent<InternetChecker>().mPingAddress = "127.0.0.1";
         var notify = Wiring.Child(app.transform, "NotificationManager", typeof(NotificationManager)).GetComponent<NotificationManager>();

@@ -173,6 +173,8 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (gRegistered.TryGetValue(path, out Object o) && type.IsInstanceOfType(o)) return o;
+            // A component type loads the component on the prefab's root, as in Unity.
+            if (o is GameObject prefab && typeof(Component).IsAssignableFrom(type)) return prefab.GetComponent(type);
             if (type.IsAssignableFrom(typeof(TextAsset)) || type == typeof(TextAsset))
             {
                 string file = gExtensions.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);

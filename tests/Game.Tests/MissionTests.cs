@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests : EngineTest
+{
+    static GameLogic Game => UnityEngine.Object.FindObjectOfType<GameLogic>();
+    static string Menu => MenuManager.Instance.CurMenuName;
+    static T Top<T>() where T : MenuBase => (T)MenuManager.Instance.Top().Menu;
+    static AircraftBase Plane => Game.PlayerAircraft;
+
+    /// <summary>Starts the game and loads the mission as the control-style menu's Fly does, then
+    /// runs until the mission script has put up the running HUD and opens the throttle.</summary>
+    static void Fly(string uuid, Action<GameLogic> before = null)
+    {
+        StartGame();
+        before?.Invoke(Game);
+        Game.CurMissionInfo = MissionInfoList.CreateFromResource("Databases/Missions").FindMissionInfoByUuid(uuid);
+        MenuManager.Instance.Pop();
+        MenuManager.Instance.Push("MenuLoadMission");
+        RunUntil(() => Menu == "MenuGameRunning");
+        Top<MenuGameRunning>().OnThrottleChanged(1f);
+    }
+
+    static void RunUntil(Func<bool> done, float seconds = 120f)
+    {
+        for (float t = 0f; !done(); t += 1f / 60f)
+        {
+            Assert.True(t < seconds, "timed out; menu " + Menu);
+            EngineHost.Step();
+        }
+    }
+
+    /// <summary>A trigger object of the kind, as a scene lays one out under the mission.</summary>
+    static GameObject Trigger<T>(Component mission, string name, Action<T> setup = null) where T : Component
+    {
+        var go = Wiring.Child(mission.transform, name, typeof(BoxCollider), typeof(T));
+        go.GetComponent<BoxCollider>().isTrigger = true;
+        setup?.Invoke(go.GetComponent<T>());
+        return go;
+    }
+
+    /// <summary>Moves a trigger onto the aircraft for a frame: the aircraft flies through it.</summary>
+    static void FlyThrough(GameObject go)
+    {
+        Vector3 at = go.transform.position;
+        go.transform.position = Plane.transform.position;
+        EngineHost.Run(0.05f);
+        go.transform.position = at;
+        EngineHost.Run(0.05f);
+    }
+
+    [Fact]
+    public void MissionSuccessAwardsStarsAndResultsPaySilverGoldStatsAndAchievement()
+    {
+        Fly("M0101", game => Wiring.Layout<Mission0101>(m =>
+        {
+            m.mCheckpointA = Trigger<Checkpoint>(m, "CheckpointA");
+            m.mCheckpointB = Trigger<Checkpoint>(m, "CheckpointB");
+            m.mCheckpointFinal = Trigger<Checkpoint>(m, "CheckpointFinal");
+            m.mBuzzTowerTrigger = Trigger<PlayerZoneTrigger>(m, "BuzzTowerTrigger", z => { z.mTag = "Player"; z.mTriggerOnEnter = true; });
+        }));
+        var mission = UnityEngine.Object.FindObjectOfType<Mission0101>();
+        int silver = Game.Profile.mSilver, gold = Game.Profile.mGold;
+
+        FlyThrough(mission.mBuzzTowerTrigger);
+        foreach (GameObject cp in new[] { mission.mCheckpointA, mission.mCheckpointB, mission.mCheckpointFinal })
+        {
+            RunUntil(() => cp.activeInHierarchy && cp.GetComponent<Checkpoint>().mMode == Checkpoint.MODE.CURRENT);
+            FlyThrough(cp);
+        }
+        RunUntil(() => Menu == "MenuMissionResults");
+        EngineHost.Run(1f);
+
+        Assert.All(Enumerable.Range(0, 4), i => Assert.True(Game.Profile.HasStar(1, 1, i)));
+        Assert.Equal(gold + 10, Game.Profile.mGold);
+        // 1,500 for the four stars plus the promotion to Second Lieutenant.
+        Assert.Equal(silver + 1500 + 500, Game.Profile.mSilver);
+        Assert.Equal(1, Game.Profile.mMissionsCompleted);
+        Assert.Equal(3, Game.Profile.mRingsHit);
+        Assert.True(Game.Profile.HasAchievement(0));
+    }
+
+    [Fact]
+    public void LeavingTheLegalAreaFailsAndAbortReturnsToTheMissions()
+    {
+        Fly("M0101");
+        Plane.transform.position = new Vector3(0f, 300f, 20000f);
+        RunUntil(() => Menu == "MenuFail");
+        Assert.Equal("You flew outside the legal area!", Top<MenuFail>().mTxtReasonFail.text);
+
+        Top<MenuFail>().OnAbort();
+        RunUntil(() => Menu == "MenuMissions");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<MissionBase>());
+    }
+
+    [Theory]
+    [InlineData("M0101", "MISSION FAILED")]
+    [InlineData("F01", "FREE FLIGHT")]
+    public void CrashFailsWithTheCrashReason(string mission, string header)
+    {
+        Fly(mission);
+        RunUntil(() => !Plane.GetComponent<Rigidbody>().isKinematic);
+        Plane.transform.position = new Vector3(0f, 3f, 0f);
+        Plane.GetComponent<Rigidbody>().velocity = new Vector3(0f, -60f, 60f);
+        RunUntil(() => Menu == "MenuFail");
+        Assert.Equal(header, Top<MenuFail>().mTxtHeader.text);
+        Assert.Equal("You crashed!", Top<MenuFail>().mTxtReasonFail.text);
+    }
+
+    [Fact]
+    public void PauseRestartsTheMissionAndItsMenuButtonLeavesIt()
+    {
+        Fly("M0101");
+        Top<MenuGameRunning>().OnPause();
+        RunUntil(() => Menu == "MenuPause");
+        Assert.Equal(0f, EvTime.timeScaleGame);
+
+        Top<MenuPause>().OnRestart();
+        RunUntil(() => Menu == "MenuPreMission");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Mission0101>());
+        RunUntil(() => Menu == "MenuGameRunning");
+        Assert.Equal(1f, EvTime.timeScaleGame);
+
+        Top<MenuGameRunning>().OnPause();
+        RunUntil(() => Menu == "MenuPause");
+        Top<MenuPause>().OnMenu();
+        RunUntil(() => Menu == "MenuMissions");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<MissionBase>());
+    }
+
+    [Fact]
+    public void FreeFlightFliesUntilThePlayerPausesAndLeaves()
+    {
+        Fly("F01");
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<MissionFreeFlight>());
+        EngineHost.Run(60f);
+        Assert.Equal("MenuGameRunning", Menu);
+
+        Top<MenuGameRunning>().OnPause();
+        RunUntil(() => Menu == "MenuPause");
+        Top<MenuPause>().OnMenu();
+        RunUntil(() => Menu == "MenuMain");
+    }
+
+    [Fact]
+    public void ScrambleTargetsRespawnChainedPointsMultiplyAndResultsBankThem()
+    {
+        TargetBase target = null;
+        Fly("S01", game => Wiring.Layout<MissionScramble>(m =>
+        {
+            m.mTimeLimit = 20;
+            target = Trigger<TargetBase>(m, "Target", t => { t.mPoints = 100; t.mResetAfterDestroyed = true; t.mRespawnDelay = 1f; }).GetComponent<TargetBase>();
+        }));
+
+        target.OnDamage(0f);
+        EngineHost.Run(1.5f);
+        target.OnDamage(0f);
+        Assert.Equal(100 + 150, Game.PlayerStat.mScramblePoints);
+
+        int silver = Game.Profile.mSilver;
+        RunUntil(() => Menu == "MenuScrambleResults");
+        Assert.Equal(silver + 250, Game.Profile.mSilver);
+        Top<MenuScrambleResults>().OnBackToBase();
+        RunUntil(() => Menu == "MenuMain" || Menu == "MenuUpSell");
+    }
+
+    [Fact]
+    public void CheckpointCountsOnlyWhenCurrentAndFlownByThePlayer()
+    {
+        Fly("M0101", game => Wiring.Layout<Mission0101>(m =>
+        {
+            m.mCheckpointA = Trigger<Checkpoint>(m, "CheckpointA");
+            m.mCheckpointB = Trigger<Checkpoint>(m, "CheckpointB");
+        }));
+        var mission = UnityEngine.Object.FindObjectOfType<Mission0101>();
+
+        FlyThrough(mission.mCheckpointB);
+        var other = new GameObject("Other", typeof(Rigidbody), typeof(BoxCollider));
+        other.transform.position = mission.mCheckpointA.transform.position;
+        EngineHost.Run(0.1f);
+        Assert.Equal(0, Game.PlayerStat.mRingsHit);
+
+        FlyThrough(mission.mCheckpointA);
+        Assert.Equal(1, Game.PlayerStat.mRingsHit);
+    }
+
+    [Fact]
+    public void CameraDirectorPicksTheCameraModeByWeapon()
+    {
+        Fly("M0101", game => game.Profile.AddPurchasable(15001000));
+        AircraftWeaponSystem weapons = Plane.GetWeaponSystem();
+        // The loadout prefabs don't say their category yet: set it as the prefab would.
+        foreach (WeaponPackage p in Plane.GetComponentsInChildren<WeaponPackage>())
+            if (p.mCategory == PurchasablesInfo.CATEGORIES.EMPTY)
+                p.mCategory = p.GetComponentInChildren<AircraftWeaponBomb>() != null ? PurchasablesInfo.CATEGORIES.BOMBS : PurchasablesInfo.CATEGORIES.GUNS;
+
+        weapons.SetWeapon(PurchasablesInfo.CATEGORIES.BOMBS);
+        EngineHost.Run(0.1f);
+        Assert.Equal(CamAircraft.MODE2.BOMB, Game.mCamPlayer.mMode2);
+
+        weapons.SetWeapon(PurchasablesInfo.CATEGORIES.GUNS);
+        EngineHost.Run(0.1f);
+        Assert.Equal(CamAircraft.MODE2.FOLLOW, Game.mCamPlayer.mMode2);
+    }
+
+    [Fact]
+    public void CollisionOfTwoInteractionMaterialsSpawnsTheEffectFromThePool()
+    {
+        StartGame();
+        GameObject Body(eV.InterActMaterial.InterActId id, int layer, Vector3 at, Vector3 velocity)
+        {
+            var go = new GameObject(id.ToString(), typeof(Rigidbody), typeof(BoxCollider), typeof(eV.InterActMaterial)) { layer = layer };
+            go.transform.position = at;
+            go.GetComponent<Rigidbody>().useGravity = false;
+            go.GetComponent<Rigidbody>().velocity = velocity;
+            go.GetComponent<eV.InterActMaterial>().mMaterial = id;
+            return go;
+        }
+        Body(eV.InterActMaterial.InterActId.GENERIC_BULLET, 0, new Vector3(0f, 100f, -2.5f), new Vector3(0f, 0f, 100f));
+        Body(eV.InterActMaterial.InterActId.GENERIC_METAL, 9, new Vector3(0f, 100f, 0f), Vector3.zero);
+
+        RunUntil(() => UnityEngine.Object.FindObjectOfType<eV.InterActEffect>() != null, 1f);
+        Assert.Equal("InterAct/Impact", UnityEngine.Object.FindObjectOfType<eV.InterActEffect>().mEffectInfo.mPrefabName);
+    }
+
+    [Fact]
+    public void HudAltitudeAndSpeedFollowTheAircraft()
+    {
+        Fly("M0101");
+        MenuGameRunning hud = Top<MenuGameRunning>();
+        EngineHost.Run(1f);
+        Assert.Equal((int)Plane.Agl + " ft", hud.mHudAltitude.mText.text);
+        Assert.Equal((int)Plane.Airspeed + " kts", hud.mHudAirspeed.mText.text);
+
+        Plane.transform.position += Vector3.up * 500f;
+        EngineHost.Run(0.1f);
+        Assert.Equal((int)Plane.Agl + " ft", hud.mHudAltitude.mText.text);
+    }
+}
