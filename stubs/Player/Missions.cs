@@ -200,7 +200,7 @@ public static class Missions
         Wiring.Layout<InterActManager>(m =>
         {
             m.mInterActJsonFile = "InterAct";
-            if (m.GetComponentInChildren<SpawnPool>() == null)
+            if (!m.transform.root.GetComponentsInChildren<SpawnPool>(true).Any(p => p.poolName == "InteractPool"))
                 Wiring.Child(m.transform, "InteractPool", typeof(SpawnPool)).GetComponent<SpawnPool>().poolName = "InteractPool";
         });
     }

@@ -49,6 +49,7 @@ public static class Scenes
     static void BuildMain()
     {
         var app = new GameObject("App");
+        // StatManager reads the profile and the tallies from GameLogic and PlayerStat beside it.
         var game = Wiring.Child(app.transform, "GameLogic", typeof(PlayerStat), typeof(GameLogic), typeof(StatManager)).GetComponent<GameLogic>();
         Wiring.Child(app.transform, "GameServices", typeof(GameServices));
         Wiring.Child(app.transform, "GameSparks", typeof(GameSparksUnity));
