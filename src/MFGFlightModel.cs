@@ -1716,6 +1716,8 @@ public class MFGFlightModel : AircraftBase
 
         mCrashState = CrashState.CRASH;
 
+        MsgPlayerCrashed.Send(this.gameObject, other);
+
         if (mDamageTaker.mHitPointsCur > 0f)
         {
             mDamageTaker.DoDamagePct(null, 2f);
@@ -1728,8 +1730,6 @@ public class MFGFlightModel : AircraftBase
         inputState.aileron = Random.Range(-1.0f, 1.0f);
         inputState.elevator = Random.Range(-1.0f, -0.5f);
         inputState.rudder = Random.Range(-0.2f, 0.2f);
-
-        MsgPlayerCrashed.Send(this.gameObject, other);
 
         if (mEfxCrashPrefab != null)
         {
