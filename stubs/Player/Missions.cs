@@ -43,54 +43,6 @@ public static class Missions
         }
     }
 
-    /// <summary>The HUD's marker over a target or zone, and the points a target scores.</summary>
-    static TargetIndicator2 gIndicator;
-    static ScoreBlip gScoreBlip;
-
-    /// <summary>Gives each empty piece of a menu an object of its own, as the menu's prefab has,
-    /// rather than the one piece of that type found elsewhere in the scene.</summary>
-    static void Pieces(Component c)
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(c) as UnityEngine.Object) continue;
-            GameObject go = Wiring.Child(c.transform, f.Name.Substring(1), typeof(RectTransform));
-            f.SetValue(c, f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Transform) ? go.transform : go.AddComponent(f.FieldType));
-        }
-    }
-
-    /// <summary>Fills the component's empty arrays and lists of objects with n children each.</summary>
-    static void Rows(Component c, int n)
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
-            Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : null;
-            if (item == null || !(item == typeof(GameObject) || typeof(Component).IsAssignableFrom(item))) continue;
-            if (f.GetValue(c) is System.Collections.ICollection now && now.Count > 0) continue;
-            Array rows = Array.CreateInstance(item, n);
-            for (int i = 0; i < n; i++)
-            {
-                GameObject go = item == typeof(GameObject) ? Wiring.Child(c.transform, f.Name.Substring(1) + i, typeof(RectTransform))
-                    : Wiring.Child(c.transform, f.Name.Substring(1) + i, typeof(RectTransform), item);
-                rows.SetValue(item == typeof(GameObject) ? go : (object)go.GetComponent(item), i);
-            }
-            f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, rows) : rows);
-        }
-    }
-
-    /// <summary>An interaction effect: a particle burst and a sound, with no art.</summary>
-    static GameObject Effect(string name)
-    {
-        GameObject go = EngineHost.NewPrefab(name);
-        go.AddComponent<AudioSource>();
-        go.AddComponent<ParticleSystem>();
-        go.AddComponent<InterActEffect>();
-        go.AddComponent<InterActContactVisualizer>().mSounds = new List<AudioClip> { new AudioClip { name = "Impact" } };
-        Wiring.WireTree(go);
-        return go;
-    }
-
     /// <summary>The mission script of a scene: the class of that name, else the script every
     /// scene of the mission's type holds.</summary>
     public static Type Script(string scene, MissionInfo.MissionType type)
@@ -113,7 +65,7 @@ public static class Missions
         Zone(root.transform, "PlayArea", new Vector3(30000f, 6000f, 30000f));
         Zone(root.transform, "LegalArea", new Vector3(36000f, 8000f, 36000f));
         foreach (string cam in gCameras)
-            Wiring.Child(root.transform, cam, typeof(Camera), typeof(CameraHelper), typeof(CamLookAtTarget)).GetComponent<CamLookAtTarget>().mTargetTag = "Player";
+            Wiring.Child(root.transform, cam, typeof(CamLookAtTarget)).GetComponent<CamLookAtTarget>().mTargetTag = "Player";
         var mission = (MissionBase)Wiring.Child(root.transform, script.Name, script).GetComponent(script);
         mission.mStartPoints = new[] { start };
         Wiring.WireTree(root);
@@ -185,10 +137,9 @@ public static class Missions
         Wiring.Layout<MenuFail>(Pieces);
         Wiring.Layout<MenuMissionResults>(Pieces);
         Wiring.Layout<MenuScrambleResults>(Pieces);
-        // The objective rows of the mission menus: one per objective (five stars on the debug panel).
+        // The objective rows of the mission menus: one per objective.
         Wiring.Layout<MenuMissionResults>(m => Rows(m, Constants.NUM_OBJECTIVES));
         Wiring.Layout<MenuPause>(m => Rows(m, Constants.NUM_OBJECTIVES));
-        Wiring.Layout<MenuGameRunning>(m => Rows(m, 5));
         // The direction pointer has a pointer for each of its ten target slots.
         Wiring.Layout<HudRadialDirIndicator2>(h => h.mNumPointers = 10);
         // The aircraft's contrails are trail renderers under their controller.
@@ -203,5 +154,53 @@ public static class Missions
             if (!m.transform.root.GetComponentsInChildren<SpawnPool>(true).Any(p => p.poolName == "InteractPool"))
                 Wiring.Child(m.transform, "InteractPool", typeof(SpawnPool)).GetComponent<SpawnPool>().poolName = "InteractPool";
         });
+    }
+
+    /// <summary>The HUD's marker over a target or zone, and the points a target scores.</summary>
+    static TargetIndicator2 gIndicator;
+    static ScoreBlip gScoreBlip;
+
+    /// <summary>Gives each empty piece of a menu an object of its own, as the menu's prefab has,
+    /// rather than the one piece of that type found elsewhere in the scene.</summary>
+    static void Pieces(Component c)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(c) as UnityEngine.Object) continue;
+            GameObject go = Wiring.Child(c.transform, f.Name.Substring(1), typeof(RectTransform));
+            f.SetValue(c, f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Transform) ? go.transform : go.AddComponent(f.FieldType));
+        }
+    }
+
+    /// <summary>Fills the component's empty arrays and lists of objects with n children each.</summary>
+    static void Rows(Component c, int n)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+            Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : null;
+            if (item == null || !(item == typeof(GameObject) || typeof(Component).IsAssignableFrom(item))) continue;
+            if (f.GetValue(c) is System.Collections.ICollection now && now.Count > 0) continue;
+            Array rows = Array.CreateInstance(item, n);
+            for (int i = 0; i < n; i++)
+            {
+                GameObject go = item == typeof(GameObject) ? Wiring.Child(c.transform, f.Name.Substring(1) + i, typeof(RectTransform))
+                    : Wiring.Child(c.transform, f.Name.Substring(1) + i, typeof(RectTransform), item);
+                rows.SetValue(item == typeof(GameObject) ? go : (object)go.GetComponent(item), i);
+            }
+            f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, rows) : rows);
+        }
+    }
+
+    /// <summary>An interaction effect: a particle burst and a sound, with no art.</summary>
+    static GameObject Effect(string name)
+    {
+        GameObject go = EngineHost.NewPrefab(name);
+        go.AddComponent<AudioSource>();
+        go.AddComponent<ParticleSystem>();
+        go.AddComponent<InterActEffect>();
+        go.AddComponent<InterActContactVisualizer>().mSounds = new List<AudioClip> { new AudioClip { name = "Impact" } };
+        Wiring.WireTree(go);
+        return go;
     }
 }
