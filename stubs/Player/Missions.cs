@@ -68,7 +68,10 @@ public static class Missions
             Wiring.Child(root.transform, cam, typeof(CamLookAtTarget)).GetComponent<CamLookAtTarget>().mTargetTag = "Player";
         var mission = (MissionBase)Wiring.Child(root.transform, script.Name, script).GetComponent(script);
         mission.mStartPoints = new[] { start };
+        // mMgr is the running menu the script pushes at run time; the scene leaves it empty.
+        mission.mMgr = UnityEngine.Object.FindObjectsOfType<MenuGameRunning>(true).FirstOrDefault();
         Wiring.WireTree(root);
+        mission.mMgr = null;
     }
 
     /// <summary>A trigger box that reports the player entering and leaving it.</summary>
