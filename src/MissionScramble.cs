@@ -53,6 +53,7 @@ public class MissionScramble : MissionBase
 		}
 
 		SetMissionPhase(PHASE.POST);
+		EnablePlayAreaTests(false);
 		FlashMessage("Time's up!");
 		EnablePlayerInput(false);
 		ActivateCamera("CamPostMission");
