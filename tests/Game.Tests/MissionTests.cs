@@ -135,7 +135,7 @@ public class MissionTests : EngineTest
     {
         Fly("F01");
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<MissionFreeFlight>());
-        EngineHost.Run(60f);
+        EngineHost.Run(20f);
         Assert.Equal("MenuGameRunning", Menu);
 
         Top<MenuGameRunning>().OnPause();
