@@ -145,10 +145,10 @@ public static class Missions
         Wiring.Layout<MenuPause>(m => Rows(m, Constants.NUM_OBJECTIVES));
         // The direction pointer has a pointer for each of its ten target slots.
         Wiring.Layout<HudRadialDirIndicator2>(h => h.mNumPointers = 10);
-        // The aircraft's contrails are trail renderers under their controller.
-        Wiring.Layout<TrailController>(t =>
+        // A trail renders with a material (the contrails' controller scrolls and fades it).
+        Wiring.Layout<TrailRenderer>(r =>
         {
-            if (t.GetComponentInChildren<TrailRenderer>(true) == null) Wiring.Child(t.transform, "Trail", typeof(TrailRenderer)).GetComponent<TrailRenderer>().material = new Material(Shader.Find("Trail"));
+            if (r.material == null) r.material = new Material(Shader.Find("Trail"));
         });
         // The interaction table and the pool its effects are spawned from.
         Wiring.Layout<InterActManager>(m =>
