@@ -19,6 +19,7 @@ public static class Scenes
         SceneManager.Register("Main", BuildMain);
         SceneManager.Register("Hangar", BuildHangar);
         Layouts();
+        Missions.Register();
         Prefabs.Register();
     }
 
