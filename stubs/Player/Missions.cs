@@ -140,9 +140,6 @@ public static class Missions
         Wiring.Layout<MenuFail>(Pieces);
         Wiring.Layout<MenuMissionResults>(Pieces);
         Wiring.Layout<MenuScrambleResults>(Pieces);
-        // The objective rows of the mission menus: one per objective.
-        Wiring.Layout<MenuMissionResults>(m => Rows(m, Constants.NUM_OBJECTIVES));
-        Wiring.Layout<MenuPause>(m => Rows(m, Constants.NUM_OBJECTIVES));
         // The direction pointer has a pointer for each of its ten target slots.
         Wiring.Layout<HudRadialDirIndicator2>(h => h.mNumPointers = 10);
         // A trail renders with a material (the contrails' controller scrolls and fades it).
@@ -172,26 +169,6 @@ public static class Missions
             if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(c) as UnityEngine.Object) continue;
             GameObject go = Wiring.Child(c.transform, f.Name.Substring(1), typeof(RectTransform));
             f.SetValue(c, f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Transform) ? go.transform : go.AddComponent(f.FieldType));
-        }
-    }
-
-    /// <summary>Fills the component's empty arrays and lists of objects with n children each.</summary>
-    static void Rows(Component c, int n)
-    {
-        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
-            Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : null;
-            if (item == null || !(item == typeof(GameObject) || typeof(Component).IsAssignableFrom(item))) continue;
-            if (f.GetValue(c) is System.Collections.ICollection now && now.Count > 0) continue;
-            Array rows = Array.CreateInstance(item, n);
-            for (int i = 0; i < n; i++)
-            {
-                GameObject go = item == typeof(GameObject) ? Wiring.Child(c.transform, f.Name.Substring(1) + i, typeof(RectTransform))
-                    : Wiring.Child(c.transform, f.Name.Substring(1) + i, typeof(RectTransform), item);
-                rows.SetValue(item == typeof(GameObject) ? go : (object)go.GetComponent(item), i);
-            }
-            f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, rows) : rows);
         }
     }
 

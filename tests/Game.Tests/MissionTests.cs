@@ -191,10 +191,6 @@ public class MissionTests : EngineTest
     {
         Fly("M0101", game => game.Profile.AddPurchasable(15001000));
         AircraftWeaponSystem weapons = Plane.GetWeaponSystem();
-        // The loadout prefabs don't say their category yet: set it as the prefab would.
-        foreach (WeaponPackage p in Plane.GetComponentsInChildren<WeaponPackage>())
-            if (p.mCategory == PurchasablesInfo.CATEGORIES.EMPTY)
-                p.mCategory = p.GetComponentInChildren<AircraftWeaponBomb>() != null ? PurchasablesInfo.CATEGORIES.BOMBS : PurchasablesInfo.CATEGORIES.GUNS;
 
         weapons.SetWeapon(PurchasablesInfo.CATEGORIES.BOMBS);
         EngineHost.Run(0.1f);
