@@ -63,7 +63,9 @@ public static class Scenes
         Wiring.Child(app.transform, "ContextManager", typeof(ContextManager));
         Wiring.Child(app.transform, "InterActManager", typeof(InterActManager));
         Wiring.Child(app.transform, "EventSystem", typeof(EventSystem));
-        Wiring.Child(app.transform, "MainCamera", typeof(CameraManager)).tag = "MainCamera";
+        var cameras = Wiring.Child(app.transform, "MainCamera", typeof(CameraManager));
+        cameras.tag = "MainCamera";
+        cameras.GetComponent<CameraManager>().mUseMasterCamera = true; // the master camera renders what the chosen one sees
         Wiring.Child(app.transform, "TargetIndicators", typeof(PathologicalGames.SpawnPool));
         Wiring.Child(app.transform, "ProjectileBullet", typeof(PathologicalGames.SpawnPool));
         Wiring.Child(app.transform, "InteractPool", typeof(PathologicalGames.SpawnPool)).GetComponent<PathologicalGames.SpawnPool>().poolName = "InteractPool";
