@@ -233,14 +233,14 @@ public class MenuGameRunning : MenuBaseGame
         if (mHudScrambleDisplays.activeSelf)
         {
             // Points are only pushed to a display when they differ from what it already shows.
-            if (mHudProfileSilver.GetPoints() != game.GetScramblePoints())
+            if (mHudEarnedSilver.GetPoints() != game.GetScramblePoints())
             {
-                mHudProfileSilver.SetPoints(game.GetScramblePoints());
+                mHudEarnedSilver.SetPoints(game.GetScramblePoints());
             }
 
-            if (mHudEarnedSilver.GetPoints() != game.Profile.GetSilver())
+            if (mHudProfileSilver.GetPoints() != game.Profile.GetSilver())
             {
-                mHudEarnedSilver.SetPoints(game.Profile.GetSilver());
+                mHudProfileSilver.SetPoints(game.Profile.GetSilver());
             }
 
         }

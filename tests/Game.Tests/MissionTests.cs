@@ -158,6 +158,8 @@ public class MissionTests : EngineTest
         EngineHost.Run(1.5f);
         target.OnDamage(0f);
         Assert.Equal(100 + 150, Game.PlayerStat.mScramblePoints);
+        EngineHost.Step();
+        Assert.Equal(250, Top<MenuGameRunning>().mHudEarnedSilver.GetPoints());
 
         int silver = Game.Profile.mSilver;
         RunUntil(() => Menu == "MenuScrambleResults");
