@@ -2108,7 +2108,7 @@ using Sirenix.OdinInspector;
 
   public void StoreMissionFail( int reasonId ) {
     mGameServices.StoreFailedMission( CurMissionInfo.mRegion, CurMissionInfo.mSeq, mStat.mTimeInMission, mProfile.GetSilver(), mProfile.GetGold(),
-      mStat.mMissionStars[0], mStat.mMissionStars[1], mStat.mMissionStars[2], mStat.mMissionStars[3], mStat.mMissionStars[4], reasonId, -1 );
+      mStat.mMissionStars[0], mStat.mMissionStars[1], mStat.mMissionStars[2], mStat.mMissionStars[3], mStat.mMissionStars[4], mProfile.CalcTotalStars(), reasonId );
   }
 
   /// <summary>
