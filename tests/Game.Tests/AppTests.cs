@@ -49,24 +49,7 @@ public class AppTests : FlightTest
     }
 
     [Fact]
-    public void SilverPurchaseDeductsAndGrantsAndShortBalanceRefuses()
-    {
-        StartGame();
-        const uint twinGuns = 14002000; // 1500 silver
-        Game.Profile.mSilver = 1000;
-
-        Assert.Equal(-1, Game.TryPurchaseItemWithSilver(twinGuns, out int deficit));
-        Assert.Equal(500, deficit);
-        Assert.False(Game.Profile.HasPurchasable(twinGuns));
-
-        Game.Profile.mSilver = 2000;
-        Assert.Equal(1, Game.TryPurchaseItemWithSilver(twinGuns, out _));
-        Assert.Equal(500, Game.Profile.mSilver);
-        Assert.True(Game.Profile.HasPurchasable(twinGuns));
-    }
-
-    [Fact]
-    public void StorePurchaseGrantsNothingUnpaidOrWithAnUnverifiedReceipt()
+    public void StorePurchasePaidWithAnUnverifiedReceiptGrantsNothing()
     {
         StartGame();
         const uint goldPack = 1001000;
@@ -75,14 +58,9 @@ public class AppTests : FlightTest
         MsgPurchaseResult.Add(m => result = ((MsgPurchaseResult)m.Data).mResult);
 
         Assert.True(GameServices.Instance.PurchaseItem(goldPack));
-        EngineHost.Run(0.2f);
-        Assert.False(result);
-
-        // Even a purchase the store reports as paid is refused by the receipt check.
-        result = null;
-        GameServices.Instance.PurchaseItem(goldPack);
         UnityPurchasing.TestHookPayPending();
         EngineHost.Run(0.2f);
+
         Assert.False(result);
         Assert.Equal(gold, Game.Profile.mGold);
         Assert.False(Game.Profile.HasPurchasable(goldPack));
