@@ -14,7 +14,7 @@ public static class EvTime
 
     private static float gTimeScaleGame = 1f;
     private static float gElapsedGameTime;
-    private static int gElapsedFrame = -1;
+    private static float gElapsedAt;
 
     public static float timeScaleGame
     {
@@ -33,17 +33,15 @@ public static class EvTime
     }
 
     /// <summary>
-    /// Game time since start, summed once a frame from deltaGameTime.
+    /// Game time since start: the engine time passed since the last read, scaled by
+    /// timeScaleGame, is added on each read, so no frame is lost between reads.
     /// </summary>
     public static float elapsedGameTime
     {
         get
         {
-            if (gElapsedFrame != Time.frameCount)
-            {
-                gElapsedFrame = Time.frameCount;
-                gElapsedGameTime += deltaGameTime;
-            }
+            gElapsedGameTime += (Time.time - gElapsedAt) * gTimeScaleGame;
+            gElapsedAt = Time.time;
             return gElapsedGameTime;
         }
     }
