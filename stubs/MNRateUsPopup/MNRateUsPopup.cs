@@ -1,6 +1,7 @@
 // Stand-in for Mobile Native Popups' rate-us dialog (MNRateUsPopup), a device dialog that can't
 // be had. Show logs the popup and keeps it in MNRateUsPopup.Shown; nothing answers it on its own.
-// TestHookAnswer is a test's press of one of its buttons, which calls that button's listeners.
+// Answer is the player's press of one of its buttons (the host's popup command, or a test), which
+// calls that button's listeners.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -42,8 +43,8 @@ public class MNRateUsPopup
         Debug.Log("RateUs popup: \"" + Title + "\" \"" + Message + "\" [" + RateButton + "] [" + DeclineButton + "] [" + RemindButton + "] " + AndroidAppUrl);
     }
 
-    /// <summary>Test hook: answers the last popup shown as the player would; false if none was shown.</summary>
-    public static bool TestHookAnswer(MNDialogResult result)
+    /// <summary>Answers the last popup shown as the player does; false if none was shown.</summary>
+    public static bool Answer(MNDialogResult result)
     {
         if (Shown.Count == 0) return false;
         MNRateUsPopup p = Shown[Shown.Count - 1];

@@ -71,6 +71,8 @@ namespace PathologicalGames
         /// <summary>The name in PoolManager.Pools; empty takes the GameObject's name without "Pool".</summary>
         public string poolName = "";
         public bool dontDestroyOnLoad;
+        /// <summary>Logs each spawn.</summary>
+        public bool logMessages;
 
         /// <summary>Per prefab: the instances out (spawned) and the ones waiting (despawned).</summary>
         readonly Dictionary<Transform, (List<Transform> spawned, List<Transform> despawned)> mPrefabPools =
@@ -113,6 +115,7 @@ namespace PathologicalGames
             inst.position = pos;
             inst.rotation = rot;
             inst.gameObject.SetActive(true);
+            if (logMessages) Debug.Log("SpawnPool " + poolName + ": spawned " + inst.name);
             inst.gameObject.BroadcastMessage("OnSpawned", this, SendMessageOptions.DontRequireReceiver);
             return inst;
         }

@@ -1,4 +1,5 @@
-// The player's typed commands: wait S, click Type.Method [args], screen, quit.
+// The player's typed commands: wait S, click Type.Method [args], tilt X Y Z, popup BUTTON, screen,
+// quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,11 +21,20 @@ public static class Commands
         switch (parts[0])
         {
             case "wait":
-                EngineHost.Run(parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : 1f);
+                EngineHost.Run(parts.Length > 1 ? Float(parts[1]) : 1f);
                 return true;
             case "click":
                 if (parts.Length < 2) { Console.WriteLine("usage: click Type.Method [args]"); return true; }
                 Click(parts[1], parts.Skip(2).ToArray());
+                return true;
+            case "tilt":
+                // The device's accelerometer reading (in g) from now on.
+                if (parts.Length < 4) { Console.WriteLine("usage: tilt X Y Z"); return true; }
+                Input.acceleration = new Vector3(Float(parts[1]), Float(parts[2]), Float(parts[3]));
+                return true;
+            case "popup":
+                if (parts.Length < 2 || !Enum.TryParse(parts[1], true, out MNDialogResult answer)) { Console.WriteLine("usage: popup RATED|DECLINED|REMIND|CLOSED"); return true; }
+                if (!MNRateUsPopup.Answer(answer)) Console.WriteLine("no popup shown");
                 return true;
             case "screen":
                 Screen();
@@ -62,6 +72,8 @@ public static class Commands
         catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
     }
 
+    static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
     static bool IsTap(ParameterInfo p) => typeof(BaseEventData).IsAssignableFrom(p.ParameterType);
 
     static bool Active(Component c) => !(c is Behaviour b) ? c.gameObject.activeInHierarchy : b.isActiveAndEnabled;
@@ -86,30 +98,36 @@ public static class Commands
             return;
         }
         Console.WriteLine("menus: " + string.Join(" > ", stack.Select(r => r.name)));
-        Texts(OnTopMenu<TMP_Text>());
-        foreach (var group in OnTopMenu<Selectable>().Where(s => s is Button || s is Toggle || s is Slider).GroupBy(s => s.GetType().Name))
+        Texts(OnTopMenu<Graphic>());
+        foreach (var group in OnTopMenu<Component>().Where(s => s is Button || s is Toggle || s is Slider || s is EventTrigger).GroupBy(s => s.GetType().Name))
             foreach (var (s, i) in group.Select((s, i) => (s, i)))
                 Console.WriteLine("  " + group.Key + "[" + i + "] " + Label(s));
     }
 
-    static void Texts(IEnumerable<TMP_Text> texts)
+    static void Texts(IEnumerable<Graphic> texts)
     {
-        foreach (TMP_Text t in texts.Where(t => t.isActiveAndEnabled && t.text.Length > 0))
-            Console.WriteLine("  " + t.name + ": " + t.text.Replace("\n", " | "));
+        foreach (Graphic g in texts.Where(g => g.isActiveAndEnabled))
+        {
+            string text = g is TMP_Text t ? t.text : g is Text ui ? ui.text : "";
+            if (text.Length > 0) Console.WriteLine("  " + g.name + ": " + text.Replace("\n", " | "));
+        }
     }
 
-    /// <summary>A button's name, what it calls when wired, and the texts on it (or on the list
-    /// item it belongs to).</summary>
-    static string Label(Selectable s)
+    /// <summary>A button's name, what it calls when wired (a press and release trigger: on which
+    /// event), and the texts on it (or on the list item it belongs to).</summary>
+    static string Label(Component c)
     {
-        UnityEngine.Events.UnityEventBase e = s is Button b ? b.onClick : s is Toggle t ? t.onValueChanged : (UnityEngine.Events.UnityEventBase)((Slider)s).onValueChanged;
-        string calls = string.Join(", ", Enumerable.Range(0, e.GetPersistentEventCount())
-            .Select(i => e.GetPersistentTarget(i).GetType().Name + "." + e.GetPersistentMethodName(i)));
+        string calls = c is EventTrigger trigger ? string.Join(", ", trigger.triggers.Select(e => e.eventID + " " + Calls(e.callback)))
+            : Calls(c is Button b ? b.onClick : c is Toggle t ? t.onValueChanged : (UnityEngine.Events.UnityEventBase)((Slider)c).onValueChanged);
+        Selectable s = c.GetComponent<Selectable>();
         Transform owner = s.GetComponentsInChildren<TMP_Text>().Any() || s.transform.parent == null || !s.transform.parent.name.EndsWith("(Clone)") ? s.transform : s.transform.parent;
         string texts = string.Join(" | ", owner.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => t.text.Replace("\n", " ")));
         return s.name + (s is Toggle tg && tg.isOn ? " (on)" : "") + (s is Slider sl ? " " + sl.value.ToString(CultureInfo.InvariantCulture) : "") + (s.IsInteractable() ? "" : " (disabled)")
             + (calls.Length > 0 ? " -> " + calls : "") + (texts.Length > 0 ? ": " + texts : "");
     }
+
+    static string Calls(UnityEngine.Events.UnityEventBase e) => string.Join(", ", Enumerable.Range(0, e.GetPersistentEventCount())
+        .Select(i => e.GetPersistentTarget(i).GetType().Name + "." + e.GetPersistentMethodName(i)));
 
     /// <summary>The active components of the type on the top menu, in hierarchy order.</summary>
     static T[] OnTopMenu<T>()

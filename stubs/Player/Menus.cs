@@ -76,7 +76,7 @@ public static class Menus
             b.mTxtSilverTicker = Text(b, "TxtSilver").gameObject.AddComponent<TickerText>();
             b.mTxtGoldTicker = Text(b, "TxtGold").gameObject.AddComponent<TickerText>();
             MenuBase menu = b.GetComponentsInParent<MenuBase>(true).First();
-            b.mBtnBack = Button(b, "BtnBack", menu, menu.GetType().GetMethod("OnBack") != null ? "OnBack" : "OnExitButton").gameObject;
+            b.mBtnBack = Button(b, "BtnBack", menu, new[] { "OnBack", "OnExitButton", "OnOK" }.First(h => menu.GetType().GetMethod(h) != null)).gameObject;
             b.mBtnOptions = Button(b, "BtnOptions", b, "OnOptions").gameObject;
             b.mBtnStore = Button(b, "BtnStore", b, "OnStore").gameObject;
             Button(b, "BtnGold", b, "OnGold");
@@ -110,8 +110,7 @@ public static class Menus
         Wiring.Layout<MenuMissions>(m =>
         {
             m.mHelpDialog = Help(m);
-            m.mRegionDotPrefab = Wiring.Prefab("RegionDot", typeof(Button));
-            Wiring.Child(m.mRegionDotPrefab.transform, "Dot", typeof(Image));
+            m.mRegionDotPrefab = Wiring.Prefab("RegionDot", typeof(Image), typeof(Button));
             m.mMissionItemPrefab = Item<UiMissionItem>("MissionItem", typeof(Toggle));
             m.mMissionSpecialPrefab = Item<UiMissionItem>("MissionSpecial", typeof(Toggle));
             m.mMissionGoldPrefab = Item<UiMissionItem>("MissionGold", typeof(Toggle));
@@ -135,7 +134,14 @@ public static class Menus
             i.mLockedPurchaseButton = Button(i, "BtnBuyMission", i, "OnBuyMission").gameObject;
             i.mLockedPurchaseButton.SetActive(false);
             // The lock overlay's label stands in for its lock art.
-            Text(i.mLocked = Hidden(i, "Locked"), "TxtLocked").text = "Locked";
+            Text(i.mLocked = Hidden(i, "Locked", typeof(CanvasGroup)), "TxtLocked").text = "Locked";
+            // Buying the mission fades the lock out and then hides it.
+            DG.Tweening.DOTweenAnimation open = i.mLockedOpeningAnim = i.mLocked.AddComponent<DG.Tweening.DOTweenAnimation>();
+            open.animationType = DG.Tweening.DOTweenAnimation.AnimationType.Fade;
+            open.endValueFloat = 0f;
+            open.duration = 0.5f;
+            open.autoPlay = false;
+            (open.onComplete ??= new UnityEngine.Events.UnityEvent()).AddPersistentCall(i.mLocked, "SetActive", false);
         });
 
         Wiring.Layout<MenuMissionObjectives>(m =>
@@ -222,6 +228,7 @@ public static class Menus
         Wiring.Layout<UIPurchaseItem>(p => Icons(p, 1));
         Wiring.Layout<MenuUpSell>(m =>
         {
+            Button(m, "BtnBack", m, "OnBack");
             m.mBuyButton = Button(m, "BuyButton", m, "OnBuyProduct").gameObject;
             m.mPurchOverlay = Hidden(m, "PurchOverlay");
         });
@@ -346,20 +353,65 @@ public static class Menus
             m.mStarPrevious = Row<Transform>(m, "StarPrevious", Constants.NUM_OBJECTIVES).Select(t => t.gameObject).ToArray();
             m.mObjectives = Row<TextMeshProUGUI>(m, "Objective", Constants.NUM_OBJECTIVES);
             m.mRewards = Row<TickerText>(m, "Reward", Constants.NUM_OBJECTIVES);
+            Button(m, "BtnContinue", m, "OnContinue");
+            Button(m, "BtnFbShare", m, "OnFbShare");
         });
         Wiring.Layout<MenuScrambleObjectives>(m =>
         {
             m.mStars = Row<Image>(m, "Star", Constants.NUM_OBJECTIVES);
             m.mObjectives = Row<TextMeshProUGUI>(m, "Objective", Constants.NUM_OBJECTIVES);
             m.mRewards = Row<TickerText>(m, "Reward", Constants.NUM_OBJECTIVES);
+            m.mBtnIncreaseBonus = Button(m, "BtnIncreaseBonus", m, "OnIncreaseBonus");
+            m.mBtnBonus = Button(m, "BtnBonus", m, "OnWatchVideo");
+            m.mBtnAccept = Button(m, "BtnAccept", m, "OnAccept").gameObject;
+            m.mBtnAcceptWithBonus = Button(m, "BtnAcceptWithBonus", m, "OnAccept").gameObject;
+        });
+        Wiring.Layout<MenuScrambleResults>(m => Button(m, "BtnBackToBase", m, "OnBackToBase"));
+        Wiring.Layout<MenuFail>(m =>
+        {
+            m.mBtnRestart = Button(m, "BtnRestart", m, "OnRestart").gameObject;
+            Button(m, "BtnAbort", m, "OnAbort");
+        });
+        Wiring.Layout<MenuControlStyle>(m =>
+        {
+            Button(m, "BtnTilt", m, "OnTilt");
+            Button(m, "BtnStick", m, "OnStick");
         });
         Wiring.Layout<MenuPause>(m =>
         {
+            Button(m, "BtnResume", m, "OnResume");
+            m.mBtnRestart = Button(m, "BtnRestart", m, "OnRestart").gameObject;
+            m.mBtnAbort = Button(m, "BtnAbort", m, "OnMenu").gameObject;
+            m.mBtnReturnToBase = Button(m, "BtnReturnToBase", m, "OnMenu").gameObject;
+            Button(m, "BtnSettings", m, "OnSettings");
             m.mStars = Row<Transform>(m, "Star", Constants.NUM_OBJECTIVES).Select(t => t.gameObject).ToList();
             m.mTxtObjectives = Row<TextMeshProUGUI>(m, "Objective", Constants.NUM_OBJECTIVES).ToList();
         });
-        // The debug panel's star toggles: the mission's stars and the bonus one (PlayerStat's five).
-        Wiring.Layout<MenuGameRunning>(m => m.mToggleStars = Row<Toggle>(m, "ToggleStar", 5));
+        Wiring.Layout<MenuGameRunning>(m =>
+        {
+            // The hidden debug panel's star toggles: the mission's stars and the bonus one
+            // (PlayerStat's five).
+            m.mMenuDebug.gameObject.SetActive(false);
+            m.mToggleStars = Row<Toggle>(m.mMenuDebug, "ToggleStar", 5);
+            // The HUD's controls: held buttons act through their press and release triggers.
+            Hold(m.mFireButton, m, "OnFirePrimaryPress", "OnFirePrimaryRelease");
+            Hold(m.mBtnCamera, m, "OnCameraPress", "OnCameraRelease");
+            Hold(m.mWheelBrakeButton, m, "OnBrakePressed", "OnBrakeReleased");
+            m.mHudRudder ??= Wiring.Child(m.transform, "HudRudder");
+            Hold(Wiring.Child(m.mHudRudder.transform, "BtnRudderLeft", typeof(Button)).GetComponent<Button>(), m, "OnRudderLPress", "OnRudderLRelease");
+            Hold(Wiring.Child(m.mHudRudder.transform, "BtnRudderRight", typeof(Button)).GetComponent<Button>(), m, "OnRudderRPress", "OnRudderRRelease");
+            m.mTglHook.onValueChanged.AddPersistentCall(m, "OnArrestorHookToggle");
+            m.mTglGear.onValueChanged.AddPersistentCall(m, "OnGearPressed");
+            m.mTglFlaps.onValueChanged.AddPersistentCall(m, "OnFlapsToggle");
+            m.mHudThrottleSlider.onValueChanged.AddPersistentCall(m, "OnThrottleChanged");
+            Button(m, "BtnWeaponSwitch", m, "OnWeaponSwitch");
+            Button(m, "BtnPause", m, "OnPause");
+            // The HUD's messages: each flash message shows its text, and the objective message
+            // shows when a star is won.
+            foreach (HudFlashMessage f in new[] { m.mHudFlashMessage, m.mHudFlashWarning, m.mHudFlashScore })
+                if (f.mTmpMessage.Length == 0) f.mTmpMessage = new[] { Text(f, "TmpMessage") };
+            Wiring.Child(m.transform, "HudObjectiveMessage", typeof(RectTransform), typeof(HudObjectiveMessage));
+        });
         Wiring.Layout<MenuScramble>(m =>
         {
             m.mHelpDialog = Help(m);
@@ -443,6 +495,19 @@ public static class Menus
         Button b = Wiring.Child(parent.transform, name, typeof(Button)).GetComponent<Button>();
         b.onClick.AddPersistentCall(target, handler, args);
         return b;
+    }
+
+    /// <summary>A button held down: its pointer-down trigger calls press and its pointer-up one
+    /// release.</summary>
+    static void Hold(Button button, UnityEngine.Object target, string press, string release)
+    {
+        UnityEngine.EventSystems.EventTrigger trigger = button.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
+        foreach (var (id, handler) in new[] { (UnityEngine.EventSystems.EventTriggerType.PointerDown, press), (UnityEngine.EventSystems.EventTriggerType.PointerUp, release) })
+        {
+            var entry = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = id };
+            entry.callback.AddPersistentCall(target, handler);
+            trigger.triggers.Add(entry);
+        }
     }
 
     static Toggle Toggle(GameObject parent, string name, UnityEngine.Object target, string handler)

@@ -94,8 +94,10 @@ public static class Missions
         terrain.transform.position = new Vector3(-20000f, 0f, -20000f);
         terrain.GetComponent<Terrain>().terrainData.size = new Vector3(40000f, 600f, 40000f);
         terrain.GetComponent<Terrain>().materialTemplate = new Material(Shader.Find("Terrain"));
+        Prefabs.InterAct(terrain, InterActMaterial.InterActId.GENERIC_TERRAIN);
         var water = Wiring.Child(root.transform, "Water", typeof(WaterAnimator));
         water.layer = LayerMask.NameToLayer("Water");
+        Prefabs.InterAct(water, InterActMaterial.InterActId.GENERIC_WATER);
         Wiring.Child(root.transform, "Clouds", typeof(CloudLayer)).tag = "Cloud";
         Wiring.Child(root.transform, "CloudShadows", typeof(CloudShadowManager));
         Wiring.WireTree(root);

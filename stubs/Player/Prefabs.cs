@@ -145,11 +145,12 @@ public static class Prefabs
         go.AddComponent<AircraftState>();
         go.AddComponent<AircraftWeaponSystem>();
         MFGFlightModel model = go.AddComponent<MFGFlightModel>();
+        model.mAsdRudderTorque = model.mAsdYawTorque / 2f;
         damage.mOnDamage3Event.AddPersistentCall(model, "OnDamage");
         go.AddComponent<EngineSim>();
         go.AddComponent<AircraftPropSpinner>();
         go.AddComponent<AircraftArticulator>();
-        go.AddComponent<eV.InterActMaterial>().mMaterial = eV.InterActMaterial.InterActId.METAL_AIRCRAFT;
+        InterAct(go, eV.InterActMaterial.InterActId.METAL_AIRCRAFT);
         model.mTrailController = Wiring.Child(go.transform, "Contrails", typeof(TrailController)).GetComponent<TrailController>();
         Wiring.WireTree(go);
         return go;
@@ -194,6 +195,11 @@ public static class Prefabs
 
     static T Arm<T>(GameObject at, int clip, float period) where T : AircraftWeaponBase
     {
+        // The weapon's sound, played when it fires.
+        eV.AudioEffect2Player sound = at.AddComponent<eV.AudioEffect2Player>();
+        sound.mPlayOnEnable = false;
+        sound.mAudioEffect = ScriptableObject.CreateInstance<eV.AudioEffect2>();
+        sound.mAudioEffect.mClips = new[] { AudioClip.Create(typeof(T).Name, 44100, 1, 44100, false) };
         T w = at.AddComponent<T>();
         w.mClipSize = clip;
         w.mFirePeriod = period;
@@ -219,10 +225,12 @@ public static class Prefabs
         box.size = new Vector3(0.5f, 0.5f, 10f);
         box.isTrigger = true;
         Doer(bullet, 10f);
+        InterAct(bullet, eV.InterActMaterial.InterActId.GENERIC_BULLET);
         ProjectileBullet b = bullet.AddComponent<ProjectileBullet>();
         b.mTrailPrefab = trail2;
 
         gBomb = Ordnance<ProjectileBomb>("Bomb", Blast("BombBlast", 25f, 300f));
+        InterAct(gBomb.gameObject, eV.InterActMaterial.InterActId.GENERIC_BOMB);
         gDepthCharge = Ordnance<ProjectileDepthCharge>("DepthCharge", Blast("DepthChargeBlast", 20f, 300f));
         // Its contact collider stays off until it is under water; this one feels the water zone
         // and the ground on the way down.
@@ -237,6 +245,7 @@ public static class Prefabs
         head.isTrigger = true;
         ProjectileRocket r = rocket.AddComponent<ProjectileRocket>();
         r.mBlastPrefab = Blast("RocketBlast", 10f, 150f);
+        InterAct(rocket, eV.InterActMaterial.InterActId.ROCKET_SMALL);
         r.mAccel = 150f; r.mMaxVel = 250f;
         r.mRotErrorMag = 1f; r.mRotErrorFreq = 0.25f; r.mRotErrorTime = 0.25f;
         gRocket = r;
@@ -283,6 +292,9 @@ public static class Prefabs
         rb.useGravity = !kinematic;
         return go;
     }
+
+    /// <summary>The interaction material that picks the effect of what it hits.</summary>
+    public static void InterAct(GameObject go, eV.InterActMaterial.InterActId id) => go.AddComponent<eV.InterActMaterial>().mMaterial = id;
 
     static void Doer(GameObject go, float hitPoints)
     {

@@ -32,6 +32,12 @@ public static class Scenes
             if (c.GetComponent<Camera>() == null) c.gameObject.AddComponent<Camera>();
             if (c.GetComponent<CameraHelper>() == null) c.gameObject.AddComponent<CameraHelper>();
         });
+        // Tilt steering scales the device's tilt through the sensitivity ranges its attributes give.
+        Wiring.Layout<AircraftControllerAccelerometer>(a =>
+        {
+            if (a.mXSensRange.max == 0f) a.mXSensRange = new FloatRange(1f, 10f);
+            if (a.mYSensRange.max == 0f) a.mYSensRange = new FloatRange(1f, 10f);
+        });
     }
 
     public static void LoadBootup() => SceneManager.LoadFirstScene("Bootup");
@@ -68,7 +74,9 @@ public static class Scenes
         cameras.GetComponent<CameraManager>().mUseMasterCamera = true; // the master camera renders what the chosen one sees
         Wiring.Child(app.transform, "TargetIndicators", typeof(PathologicalGames.SpawnPool));
         Wiring.Child(app.transform, "ProjectileBullet", typeof(PathologicalGames.SpawnPool));
-        Wiring.Child(app.transform, "InteractPool", typeof(PathologicalGames.SpawnPool)).GetComponent<PathologicalGames.SpawnPool>().poolName = "InteractPool";
+        var interact = Wiring.Child(app.transform, "InteractPool", typeof(PathologicalGames.SpawnPool)).GetComponent<PathologicalGames.SpawnPool>();
+        interact.poolName = "InteractPool";
+        interact.logMessages = true;
         game.mEmptyGunPrefab = Prefabs.EmptyGun;
 
         var ui = new GameObject("UI", typeof(RectTransform), typeof(Canvas), typeof(MenuManager));
@@ -77,14 +85,14 @@ public static class Scenes
         Wiring.WireTree(ui);
     }
 
-    /// <summary>The hangar world: the start point the hangar aircraft stands on and the
-    /// activator that shows the hangar's parts.</summary>
+    /// <summary>The hangar world: the start point the hangar aircraft stands on, the
+    /// activator that shows the hangar's parts and the orbiting camera the menus activate.</summary>
     static void BuildHangar()
     {
         var root = new GameObject("Hangar");
         Wiring.Child(root.transform, "AircraftStartPoint", typeof(AircraftStartPoint));
         Wiring.Child(root.transform, "HangarChildActivator", typeof(ChildActivator));
-        Wiring.Child(root.transform, "CamPreviewOrbit", typeof(Camera), typeof(CamPreviewOrbit));
+        Wiring.Child(root.transform, "CamHangar1", typeof(Camera), typeof(CamPreviewOrbit), typeof(CamPreviewOrbitTestInput));
         Wiring.WireTree(root);
     }
 }

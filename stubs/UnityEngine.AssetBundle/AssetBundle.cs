@@ -1,7 +1,7 @@
 // Stand-in for Unity's asset bundles (UnityEngine.AssetBundle): a bundle is a plain container
-// opened from any existing file (or bytes); its contents can't be had, so LoadAsset answers an
-// object registered for that bundle (AssetBundle.Register, by the host or a test) or else a blank
-// placeholder prefab named as asked. Loads complete at once.
+// opened from any existing file (or bytes); its contents can't be had, so LoadAsset answers the
+// prefab of that name that the host registers in Resources (an aircraft), else a blank placeholder
+// prefab named as asked (art). Loads complete at once.
 using System.Collections.Generic;
 using System.IO;
 
@@ -9,13 +9,7 @@ namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        static readonly Dictionary<(string bundle, string asset), Object> gRegistered = new Dictionary<(string, string), Object>();
         readonly Dictionary<string, Object> mPlaceholders = new Dictionary<string, Object>();
-
-        static AssetBundle() { EngineHost.ResetHook += () => gRegistered.Clear(); }
-
-        /// <summary>Registers an object as asset assetName of the bundle file named bundleName.</summary>
-        public static void Register(string bundleName, string assetName, Object asset) => gRegistered[(bundleName, assetName)] = asset;
 
         AssetBundle(string name) { this.name = name; }
 
@@ -39,8 +33,8 @@ namespace UnityEngine
 
         public Object LoadAsset(string name)
         {
-            if (gRegistered.TryGetValue((this.name, name), out Object o)) return o;
-            if (!mPlaceholders.TryGetValue(name, out o)) mPlaceholders[name] = o = EngineHost.NewPrefab(name);
+            Object o = Resources.Prefab(name);
+            if (o == null && !mPlaceholders.TryGetValue(name, out o)) mPlaceholders[name] = o = EngineHost.NewPrefab(name);
             return o;
         }
 

@@ -26,7 +26,7 @@ namespace UnityEngine.Events
         protected List<Delegate> mListeners = new List<Delegate>();
 
         /// <summary>Wires a call as a scene would: the method (any access) on the target, with
-        /// the given fixed arguments or else the event's own.</summary>
+        /// the given fixed arguments, else the event's own, else none.</summary>
         public void AddPersistentCall(Object target, string method, params object[] args) =>
             mPersistent.Add(new PersistentCall { target = target, method = method, args = args });
         public int GetPersistentEventCount() => mPersistent.Count;
@@ -41,6 +41,7 @@ namespace UnityEngine.Events
                 if (!p.target) continue;
                 object[] args = p.args.Length > 0 ? p.args : eventArgs;
                 MethodInfo m = EngineHost.FindMethod(p.target.GetType(), p.method, args.Length);
+                if (m == null && p.args.Length == 0 && (m = EngineHost.FindMethod(p.target.GetType(), p.method, 0)) != null) args = p.args;
                 if (m == null) { Debug.LogError("UnityEvent: no method " + p.method + " on " + p.target.name); continue; }
                 ParameterInfo[] ps = m.GetParameters();
                 object[] conv = args.Select((a, i) => a == null || ps[i].ParameterType.IsInstanceOfType(a) ? a : Convert.ChangeType(a, ps[i].ParameterType)).ToArray();

@@ -167,6 +167,8 @@ namespace UnityEngine
         /// <summary>Registers an object (a prefab built by the host) under a Resources path.</summary>
         public static void Register(string path, Object obj) => gRegistered[path] = obj;
         internal static void Reset() { gRegistered.Clear(); gPlaceholders.Clear(); }
+        /// <summary>The registered prefab of that name (as an asset bundle holds it), or null.</summary>
+        internal static GameObject Prefab(string name) => gRegistered.Values.OfType<GameObject>().FirstOrDefault(o => o.name == name);
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;

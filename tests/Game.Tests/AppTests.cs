@@ -85,6 +85,11 @@ public class AppTests : FlightTest
     {
         StartGame();
         Assert.Equal(3, Notifications.Scheduled.Count);
+        Assert.All(Notifications.Scheduled, n => Assert.Contains(n.Title + ": " + n.Message, new[]
+        {
+            "Your daily reward is waiting: Fly today to keep your reward streak going.",
+            "New missions await: Earn stars, climb the ranks and upgrade your aircraft.",
+        }));
     }
 
     [Fact]
@@ -106,19 +111,25 @@ public class AppTests : FlightTest
     }
 
     [Fact]
-    public void DownloadableBundleIsFetchedIntoTheBundleFolderWithItsVersion()
+    public void AircraftBundleOfferedByTheServerIsFetchedWithItsVersionAndFlownInTheHangar()
     {
-        Directory.CreateDirectory(Path.Combine(mDataDir, "server", "Downloadables"));
-        File.WriteAllText(Path.Combine(mDataDir, "server", "Downloadables", "planes"), "bundle bytes");
+        // The server's aircraft database puts the Texan (version 1) in the bundle "planes"; the
+        // next start loads it from there.
+        string server = Path.Combine(mDataDir, "server");
+        Directory.CreateDirectory(Path.Combine(server, "Downloadables"));
+        Directory.CreateDirectory(Path.Combine(server, "Databases"));
+        File.WriteAllText(Path.Combine(server, "Downloadables", "planes_android"), "bundle bytes");
+        File.WriteAllText(Path.Combine(server, "Databases", "Aircraft.json"), File.ReadAllText(Path.Combine(Resources.Root, "Databases", "Aircraft.json"))
+            .Replace("\"bundlename\": \"\"", "\"bundlename\": \"planes\""));
+        StartGame();
+        EngineHost.Reset();
         StartGame();
 
         var bundles = UnityEngine.Object.FindObjectOfType<BundleManager>();
-        bundles.RequestBundleAsync("planes", 3);
-        EngineHost.Run(2f);
-
-        Assert.Equal("bundle bytes", File.ReadAllText(BundleManager.GetRootPath() + "planes"));
-        Assert.True(bundles.BundleMatchesDiskVersion("planes", 3));
-        Assert.True(bundles.BundleIsReady("planes"));
+        Assert.Equal("bundle bytes", File.ReadAllText(BundleManager.GetRootPath() + "planes_android"));
+        Assert.True(bundles.BundleMatchesDiskVersion("planes_android", 1));
+        Assert.Equal("MenuMain", MenuManager.Instance.CurMenuName);
+        Assert.Equal("T-6Texan(Clone)", Game.HangarAircraft.name);
     }
 
     [Fact]
@@ -129,7 +140,7 @@ public class AppTests : FlightTest
         Assert.True(Game.NeedShowRateUs());
 
         GameServices.Instance.ShowRateUs();
-        MNRateUsPopup.TestHookAnswer(MNDialogResult.DECLINED);
+        MNRateUsPopup.Answer(MNDialogResult.DECLINED);
         Assert.False(Game.NeedShowRateUs());
         Assert.False(Game.Profile.mCanShowRateUs);
     }

@@ -11,6 +11,7 @@ public class CoreTests : EngineTest
     {
         StartGame();
         Assert.Equal("MenuMain", MenuManager.Instance.CurMenuName);
+        Assert.Equal("CamHangar1", eV.CameraManager.instance.GetCurCamera().name);
         Assert.False(SceneManager.GetSceneByName("Bootup").isLoaded);
         Assert.True(Directory.Exists(GameLogic.GetSavePath()));
         var game = Object.FindObjectOfType<GameLogic>();

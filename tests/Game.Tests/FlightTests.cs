@@ -42,6 +42,34 @@ public class FlightTests : FlightTest
     }
 
     [Fact]
+    public void RudderYawsTiltBackClimbsAndSidewaysTiltBanksIntoATurn()
+    {
+        MFGFlightModel aircraft = Spawn(new Vector3(0f, 500f, 0f), Quaternion.identity, true);
+        mGame.GetAircraftControllerScreen().SetThrottle(1f);
+        void Level(Vector3 tilt)
+        {
+            aircraft.transform.SetPositionAndRotation(new Vector3(0f, 500f, 0f), Quaternion.identity);
+            aircraft.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
+            aircraft.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 95f);
+            Input.acceleration = tilt;
+        }
+
+        mGame.GetAircraftControllerScreen().SetRudderRight(true);
+        EngineHost.Run(1f);
+        Assert.InRange(aircraft.transform.eulerAngles.y, 3f, 60f);
+        mGame.GetAircraftControllerScreen().SetRudderRight(false);
+
+        Level(new Vector3(0f, -0.5f, -0.87f));
+        EngineHost.Run(3f);
+        Assert.True(aircraft.transform.position.y > 540f, "altitude " + aircraft.transform.position.y);
+
+        Level(new Vector3(0.5f, 0f, -0.87f));
+        EngineHost.Run(4f);
+        Assert.True(aircraft.GetRollInDegrees() < -20f, "roll " + aircraft.GetRollInDegrees());
+        Assert.InRange(aircraft.transform.eulerAngles.y, 300f, 358f);
+    }
+
+    [Fact]
     public void AutoLevelRollsABankedAircraftBackTowardLevel()
     {
         MFGFlightModel aircraft = Spawn(new Vector3(0f, 500f, 0f), Quaternion.Euler(0f, 0f, 40f), true);

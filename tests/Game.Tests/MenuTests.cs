@@ -66,22 +66,27 @@ public class MenuTests : EngineTest
         Item("1-2").GetComponent<Toggle>().isOn = true;
         Assert.Equal("MenuMissions", MenuManager.Instance.CurMenuName);
         Game.Profile.AwardStars(1, 1, new[] { true, false, false, false, false }, new float[5]);
+        int dots = Top<MenuMissions>().mRegionDots.transform.childCount;
         Top<MenuMissions>().OnBack();
         Top<MenuMain>().OnMissions();
         EngineHost.Step();
         Assert.False(Item("1-2").mLocked.activeSelf);
+        Assert.Equal(dots, Top<MenuMissions>().mRegionDots.transform.childCount);
         Item("1-2").GetComponent<Toggle>().isOn = true;
         Assert.Equal("MenuMissionObjectives", MenuManager.Instance.CurMenuName);
         Assert.Equal("Checkpoint Run", Top<MenuMissionObjectives>().mTitle.text);
 
         // Mission 1-5 is for sale in gold while its prerequisite is not done.
         Top<MenuMissionObjectives>().OnBack();
+        EngineHost.Step();
         int gold = Game.Profile.mGold;
         Assert.Equal("30", Item("1-5").mTxtGoldAmount.text);
         Item("1-5").OnBuyMission();
         Assert.Equal(gold - 30, Game.Profile.mGold);
         Assert.True(Game.Profile.HasPurchasable(26001000));
         Assert.False(Item("1-5").mLockedPurchaseButton.activeSelf);
+        EngineHost.Run(1f);
+        Assert.False(Item("1-5").mLocked.activeSelf);
     }
 
     [Fact]

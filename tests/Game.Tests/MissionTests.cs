@@ -23,6 +23,10 @@ public class MissionTests : EngineTest
         Top<MenuGameRunning>().OnThrottleChanged(1f);
     }
 
+    /// <summary>Taps the top menu's button of that name.</summary>
+    static void Tap(string button) =>
+        MenuManager.Instance.Top().GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == button).OnPointerClick(null);
+
     static void RunUntil(Func<bool> done, float seconds = 120f)
     {
         for (float t = 0f; !done(); t += 1f / 60f)
@@ -64,7 +68,10 @@ public class MissionTests : EngineTest
         var mission = UnityEngine.Object.FindObjectOfType<Mission0101>();
         int silver = Game.Profile.mSilver, gold = Game.Profile.mGold;
 
+        MenuGameRunning hud = Top<MenuGameRunning>();
         FlyThrough(mission.mBuzzTowerTrigger);
+        Assert.Equal("Buzzed the Tower!", hud.mHudFlashMessage.mTmpMessage[0].text);
+        Assert.Equal("Objective 3 Complete!", hud.GetComponentInChildren<HudObjectiveMessage>().mTmpMessage.text);
         foreach (GameObject cp in new[] { mission.mCheckpointA, mission.mCheckpointB, mission.mCheckpointFinal })
         {
             RunUntil(() => cp.activeInHierarchy && cp.GetComponent<Checkpoint>().mMode == Checkpoint.MODE.CURRENT);
@@ -113,19 +120,19 @@ public class MissionTests : EngineTest
     public void PauseRestartsTheMissionAndItsMenuButtonLeavesIt()
     {
         Fly("M0101");
-        Top<MenuGameRunning>().OnPause();
+        Tap("BtnPause");
         RunUntil(() => Menu == "MenuPause");
         Assert.Equal(0f, EvTime.timeScaleGame);
 
-        Top<MenuPause>().OnRestart();
+        Tap("BtnRestart");
         RunUntil(() => Menu == "MenuPreMission");
         Assert.Single(UnityEngine.Object.FindObjectsOfType<Mission0101>());
         RunUntil(() => Menu == "MenuGameRunning");
         Assert.Equal(1f, EvTime.timeScaleGame);
 
-        Top<MenuGameRunning>().OnPause();
+        Tap("BtnPause");
         RunUntil(() => Menu == "MenuPause");
-        Top<MenuPause>().OnMenu();
+        Tap("BtnAbort");
         RunUntil(() => Menu == "MenuMissions");
         Assert.Null(UnityEngine.Object.FindObjectOfType<MissionBase>());
     }
@@ -204,20 +211,12 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void CollisionOfTwoInteractionMaterialsSpawnsTheEffectFromThePool()
+    public void AircraftHittingTheMissionTerrainSpawnsTheEffectFromThePool()
     {
-        StartGame();
-        GameObject Body(eV.InterActMaterial.InterActId id, int layer, Vector3 at, Vector3 velocity)
-        {
-            var go = new GameObject(id.ToString(), typeof(Rigidbody), typeof(BoxCollider), typeof(eV.InterActMaterial)) { layer = layer };
-            go.transform.position = at;
-            go.GetComponent<Rigidbody>().useGravity = false;
-            go.GetComponent<Rigidbody>().velocity = velocity;
-            go.GetComponent<eV.InterActMaterial>().mMaterial = id;
-            return go;
-        }
-        Body(eV.InterActMaterial.InterActId.GENERIC_BULLET, 0, new Vector3(0f, 100f, -2.5f), new Vector3(0f, 0f, 100f));
-        Body(eV.InterActMaterial.InterActId.GENERIC_METAL, 9, new Vector3(0f, 100f, 0f), Vector3.zero);
+        Fly("M0101");
+        RunUntil(() => !Plane.GetComponent<Rigidbody>().isKinematic);
+        Plane.transform.position = new Vector3(0f, 3f, 0f);
+        Plane.GetComponent<Rigidbody>().velocity = new Vector3(0f, -60f, 60f);
 
         RunUntil(() => UnityEngine.Object.FindObjectOfType<eV.InterActEffect>() != null, 1f);
         Assert.Equal("InterAct/Impact", UnityEngine.Object.FindObjectOfType<eV.InterActEffect>().mEffectInfo.mPrefabName);
