@@ -78,6 +78,7 @@ public class MenuBuyGold : MenuBaseGame
 
     public void SetText(string txt)
     {
+        mTxtMessage.text = txt;
     }
 
     public void BuyProduct(uint itemUuid)

@@ -74,10 +74,16 @@ public class MenuTests : EngineTest
         Assert.Equal("MenuMissionObjectives", MenuManager.Instance.CurMenuName);
         Assert.Equal("Checkpoint Run", Top<MenuMissionObjectives>().mTitle.text);
 
-        // Mission 1-5 is for sale in gold while its prerequisite is not done.
+        // Mission 1-5 is for sale in gold while its prerequisite is not done; short of gold, the
+        // gold screen says how much more is needed.
         Top<MenuMissionObjectives>().OnBack();
         int gold = Game.Profile.mGold;
         Assert.Equal("30", Item("1-5").mTxtGoldAmount.text);
+        Game.Profile.mGold = 10;
+        Item("1-5").OnBuyMission();
+        Assert.Contains(">20<", Top<MenuBuyGold>().mTxtMessage.text);
+        MenuManager.Instance.Pop();
+        Game.Profile.mGold = gold;
         Item("1-5").OnBuyMission();
         Assert.Equal(gold - 30, Game.Profile.mGold);
         Assert.True(Game.Profile.HasPurchasable(26001000));
