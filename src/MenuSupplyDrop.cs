@@ -481,6 +481,7 @@ public class MenuSupplyDrop : MenuBaseGame
                     PurchasablesInfo info = mPurchasableInfoList.FindItemByUuid((uint)uuid);
 
                     game.Profile.IncDrops(info.mAwardDrops);
+                    game.SaveProfile(true);
                     GameServices.Instance.StoreBuyDrops(info.mAwardDrops, game.Profile.GetSilver(), game.Profile.GetGold(), game.Profile.CalcTotalStars());
 
                     mBtnGetMoreDrops.SetActive(false);

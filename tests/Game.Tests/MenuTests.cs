@@ -138,8 +138,14 @@ public class MenuTests : EngineTest
         Assert.True(drop.mWinGo[1].gameObject.activeSelf);
         Assert.True(Object.FindObjectsOfType<HangarCrateListener>().Single(c => c.mCrateId == 1).mBrokenCrate.activeSelf);
         drop.OnCollect();
+        drop.BuySupplyDrop(16001000);
         drop.OnBack();
         Assert.Equal("MenuMain", MenuManager.Instance.CurMenuName);
+
+        // Drops bought with gold are kept in the saved profile.
+        EngineHost.Reset();
+        StartGame();
+        Assert.Equal(1, Game.Profile.GetDrops());
     }
 
     [Fact]
