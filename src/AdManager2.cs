@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
@@ -86,12 +87,24 @@ public class AdManager2 : MonoBehaviour
     //============================================================================================
     public void PreloadInterstitial()
     {
+        StartCoroutine(WaitForAd(mInterstitialAd));
     }
 
     //============================================================================================
     //============================================================================================
     public void PreloadRewardVideo()
     {
+        StartCoroutine(WaitForAd(mRewardAd));
+    }
+
+    //============================================================================================
+    // Waits until the placement has an ad ready, then sends MsgAdReady.
+    //============================================================================================
+    IEnumerator WaitForAd(string placement)
+    {
+        while (!Advertisement.IsReady(placement))
+            yield return null;
+        MsgAdReady.Send();
     }
 
     //============================================================================================

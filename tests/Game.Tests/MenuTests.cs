@@ -180,7 +180,10 @@ public class MenuTests : EngineTest
         Object.FindObjectsOfType<UiMissionItem>().First().GetComponent<Toggle>().isOn = true;
         EngineHost.Run(1f);
         Assert.Equal("500", Top<MenuMissionObjectives>().mRewards[0].mCtlText.text);
+        Assert.False(Top<MenuMissionObjectives>().mBtnBonus.interactable);
         Advertisement.TestHookSetReady("rewardedVideo", true);
+        EngineHost.Step();
+        Assert.True(Top<MenuMissionObjectives>().mBtnBonus.interactable);
         Advertisement.TestHookShowResult = ShowResult.Finished;
 
         Top<MenuMissionObjectives>().OnWatchVideo();
