@@ -2149,7 +2149,18 @@ using Sirenix.OdinInspector;
     return false;
   }
 
+  /// <summary>
+  /// Loads or unloads HangarHD now, as LoadHangarWorldAsync would have. Only the hangar world is
+  /// changed; outside the hangar nothing is loaded.
+  /// </summary>
   public void SetHDSceneryState( bool flag ) {
+    GameObject hdWorld = WorldManager.Instance.FindSubWorld( "HangarWorld", "HangarHD" );
+    if ( !flag && hdWorld != null ) {
+      GameObject.Destroy( hdWorld );
+    } else if ( flag && hdWorld == null && WorldManager.Instance.FindSubWorld( "HangarWorld", "Hangar" ) != null ) {
+      WorldManager.Instance.AddSceneToLoad( "HangarHD" );
+      WorldManager.Instance.LoadWorldsAsync( "HangarWorld" );
+    }
   }
 
   public void SetCloudState( bool flag ) {
