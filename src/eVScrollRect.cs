@@ -131,6 +131,17 @@ public class eVScrollRect : ScrollRect
         }
     }
 
+    /// <summary>
+    /// Raises OnPageChanged with the current page.
+    /// </summary>
+    protected void ReportPage()
+    {
+        if (OnPageChanged != null)
+        {
+            OnPageChanged(mCurPage);
+        }
+    }
+
     protected virtual int NumItems()
     {
         return content == null ? 0 : content.childCount;

@@ -5,12 +5,14 @@ using UnityEngine;
 /// The paged scroll rect driven by the menus: they set the page count, jump (SnapToPage) or glide
 /// (GoToPage) to a page, switch input off while the menu is covered, and tell it the UI scale so
 /// drags move with the finger. The items it reports are the content children cached by the last
-/// CacheChildObjects. Pages set from code raise no OnPageChanged; only drags do.
+/// CacheChildObjects. A page jumped to (SnapToPage) raises OnPageChanged once it lands, as a drag's
+/// does; a glide (GoToPage) raises none.
 /// </summary>
 public class eVScrollRect2 : eVScrollRect
 {
     private List<Transform> mChildren = new List<Transform>();
     private bool mSnapNow = false;
+    private bool mSnapped = false;
 
     /// <summary>
     /// While inactive, drags are ignored and the content stays where it is.
@@ -58,7 +60,8 @@ public class eVScrollRect2 : eVScrollRect
     }
 
     /// <summary>
-    /// Jumps to the page on the next active Update, with no easing.
+    /// Jumps to the page on the next active Update, with no easing, and reports it in that frame's
+    /// LateUpdate: a menu that runs Update itself while it builds its items hears of it after.
     /// </summary>
     public void SnapToPage(int page)
     {
@@ -80,10 +83,21 @@ public class eVScrollRect2 : eVScrollRect
         if (mActive && mSnapNow && !mDragging)
         {
             mSnapNow = false;
+            mSnapped = true;
             horizontalNormalizedPosition = PagePosition(mCurPage);
             return;
         }
         base.Update();
+    }
+
+    protected override void LateUpdate()
+    {
+        base.LateUpdate();
+        if (mSnapped)
+        {
+            mSnapped = false;
+            ReportPage();
+        }
     }
 
     protected override int NumItems()
