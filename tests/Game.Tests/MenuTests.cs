@@ -76,11 +76,17 @@ public class MenuTests : EngineTest
         Assert.Equal("MenuMissionObjectives", MenuManager.Instance.CurMenuName);
         Assert.Equal("Checkpoint Run", Top<MenuMissionObjectives>().mTitle.text);
 
-        // Mission 1-5 is for sale in gold while its prerequisite is not done.
+        // Mission 1-5 is for sale in gold while its prerequisite is not done; short of gold, the
+        // gold screen says how much more is needed.
         Top<MenuMissionObjectives>().OnBack();
         EngineHost.Step();
         int gold = Game.Profile.mGold;
         Assert.Equal("30", Item("1-5").mTxtGoldAmount.text);
+        Game.Profile.mGold = 10;
+        Item("1-5").OnBuyMission();
+        Assert.Contains(">20<", Top<MenuBuyGold>().mTxtMessage.text);
+        MenuManager.Instance.Pop();
+        Game.Profile.mGold = gold;
         Item("1-5").OnBuyMission();
         Assert.Equal(gold - 30, Game.Profile.mGold);
         Assert.True(Game.Profile.HasPurchasable(26001000));
@@ -137,8 +143,14 @@ public class MenuTests : EngineTest
         Assert.True(drop.mWinGo[1].gameObject.activeSelf);
         Assert.True(Object.FindObjectsOfType<HangarCrateListener>().Single(c => c.mCrateId == 1).mBrokenCrate.activeSelf);
         drop.OnCollect();
+        drop.BuySupplyDrop(16001000);
         drop.OnBack();
         Assert.Equal("MenuMain", MenuManager.Instance.CurMenuName);
+
+        // Drops bought with gold are kept in the saved profile.
+        EngineHost.Reset();
+        StartGame();
+        Assert.Equal(1, Game.Profile.GetDrops());
     }
 
     [Fact]
@@ -173,7 +185,10 @@ public class MenuTests : EngineTest
         Object.FindObjectsOfType<UiMissionItem>().First().GetComponent<Toggle>().isOn = true;
         EngineHost.Run(1f);
         Assert.Equal("500", Top<MenuMissionObjectives>().mRewards[0].mCtlText.text);
+        Assert.False(Top<MenuMissionObjectives>().mBtnBonus.interactable);
         Advertisement.TestHookSetReady("rewardedVideo", true);
+        EngineHost.Step();
+        Assert.True(Top<MenuMissionObjectives>().mBtnBonus.interactable);
         Advertisement.TestHookShowResult = ShowResult.Finished;
 
         Top<MenuMissionObjectives>().OnWatchVideo();
