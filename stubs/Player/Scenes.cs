@@ -18,6 +18,8 @@ public static class Scenes
         SceneManager.Register("Bootup", BuildBootup);
         SceneManager.Register("Main", BuildMain);
         SceneManager.Register("Hangar", BuildHangar);
+        // The hangar's HD scenery: its root object, no art.
+        SceneManager.Register("HangarHD", () => new GameObject("HangarHD"));
         Layouts();
         Missions.Register();
         Prefabs.Register();
