@@ -123,6 +123,11 @@ public static class Missions
         {
             if (c.mPointsPrefab == null) c.mPointsPrefab = gScoreBlip;
         });
+        // The precision-flight scripts move the waypoint group's eleven children along the nav
+        // group's points; both groups hold empty points.
+        Wiring.Layout<Mission0904>(m => Points(m.transform, ref m.mWptGroup, ref m.mNavGroup));
+        Wiring.Layout<Mission1004>(m => Points(m.transform, ref m.mWptGroup, ref m.mNavGroup));
+        Wiring.Layout<Mission9904>(m => Points(m.transform, ref m.mWptGroup, ref m.mNavGroup));
         // The mission briefing types its description out.
         Wiring.Layout<MenuPreMission>(m =>
         {
@@ -169,6 +174,20 @@ public static class Missions
             if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(c) as UnityEngine.Object) continue;
             GameObject go = Wiring.Child(c.transform, f.Name.Substring(1), typeof(RectTransform));
             f.SetValue(c, f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Transform) ? go.transform : go.AddComponent(f.FieldType));
+        }
+    }
+
+    /// <summary>A waypoint group and a nav group of eleven empty points each, the fewest the
+    /// precision-flight scripts index.</summary>
+    static void Points(Transform mission, ref GameObject waypoints, ref GameObject nav)
+    {
+        if (waypoints != null) return;
+        waypoints = Wiring.Child(mission, "WptGroup");
+        nav = Wiring.Child(mission, "NavGroup");
+        for (int i = 0; i < 11; i++)
+        {
+            Wiring.Child(waypoints.transform, "Waypoint" + i);
+            Wiring.Child(nav.transform, "NavPoint" + i);
         }
     }
 
