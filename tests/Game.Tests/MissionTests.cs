@@ -191,8 +191,12 @@ public class MissionTests : EngineTest
     [Fact]
     public void CameraDirectorPicksTheCameraModeByWeapon()
     {
-        Fly("M0101", game => game.Profile.AddPurchasable(15001000));
+        Fly("M0101", game => { game.Profile.AddPurchasable(15001000); game.Profile.AddPurchasable(21001000); });
         AircraftWeaponSystem weapons = Plane.GetWeaponSystem();
+
+        weapons.SetWeapon(PurchasablesInfo.CATEGORIES.CAMERA);
+        EngineHost.Run(0.1f);
+        Assert.Equal(CamAircraft.MODE2.CAMERA, Game.mCamPlayer.mMode2);
 
         weapons.SetWeapon(PurchasablesInfo.CATEGORIES.BOMBS);
         EngineHost.Run(0.1f);
