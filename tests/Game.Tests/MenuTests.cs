@@ -114,6 +114,26 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
+    public void PhotographMissionFliesOnlyOnceTheCameraIsBought()
+    {
+        StartGame();
+        Game.CurMissionInfo = MissionInfoList.CreateFromResource("Databases/Missions").FindMissionInfoByUuid("M0204");
+        MenuManager.Instance.Pop();
+        MenuManager.Instance.Push("MenuAircraftSelect");
+        EngineHost.Run(1f);
+        Top<MenuAircraftSelect>().OnSelect();
+        var upgrades = Top<MenuUpgrades>();
+        Assert.False(upgrades.mBtnFly.activeSelf);
+        Assert.Equal("Purchase Camera To Continue", upgrades.mTxtLocked.text);
+
+        Game.Profile.mSilver = 1500;
+        upgrades.OnLocked();
+        upgrades.OnConfirmPurchaseSilver();
+        Assert.True(Game.Profile.HasPurchasable(21001000));
+        Assert.True(upgrades.mBtnFly.activeSelf);
+    }
+
+    [Fact]
     public void SupplyDropOpensTheChosenCrateAndPaysItsPrize()
     {
         StartGame();
@@ -254,7 +274,7 @@ public class MenuTests : EngineTest
         Assert.Contains("Rank 2", shown);
         Assert.Contains("Second Lieutenant", shown);
         Assert.Contains("+ 500", shown);
-        Assert.Contains("3 / 20", shown);
+        Assert.Contains("3 / 160", shown);
     }
 
     [Fact]
