@@ -72,10 +72,7 @@ public class eVScrollRect : ScrollRect
         if (page != mCurPage)
         {
             SetPage(page);
-            if (OnPageChanged != null)
-            {
-                OnPageChanged(page);
-            }
+            ReportPage();
         }
     }
 
