@@ -119,7 +119,8 @@ public static class Menus
             m.mDummySpacerPrefab = Wiring.Prefab("Spacer");
             int missions = MissionInfoList.CreateFromResource("Databases/Missions").mItems.Count(mi => mi.mEnabled
                 && mi.mType != MissionInfo.MissionType.SCRAMBLE && mi.mType != MissionInfo.MissionType.FREEFLIGHT);
-            m.mScrollRect = m.mScrollRect2 = Scroll(m, 6, (missions + 5) / 6 - 1, out RectTransform content);
+            // One region a page: each region has five missions.
+            m.mScrollRect = m.mScrollRect2 = Scroll(m, 5, (missions + 4) / 5 - 1, out RectTransform content);
             m.mContent = content;
             m.mConfirmationBox = Hidden(m, "ConfirmationBox").AddComponent<ConfirmationBox>().gameObject;
             m.mLoadingBox = Hidden(m, "LoadingBox");

@@ -57,11 +57,9 @@ public static class Missions
     static void BuildMission(string scene, Type script)
     {
         var root = new GameObject(scene);
-        var start = Wiring.Child(root.transform, "AircraftStartPoint", typeof(AircraftStartPoint)).GetComponent<AircraftStartPoint>();
         // In the air over the middle of the world, heading north at cruise speed; the script
         // turns physics on when the mission starts.
-        start.transform.position = new Vector3(0f, 300f, 0f);
-        start.mOnGround = false;
+        var start = StartPoint(root.transform, "AircraftStartPoint", new Vector3(0f, 300f, 0f));
         Zone(root.transform, "PlayArea", new Vector3(30000f, 6000f, 30000f));
         Zone(root.transform, "LegalArea", new Vector3(36000f, 8000f, 36000f));
         foreach (string cam in gCameras)
@@ -74,8 +72,17 @@ public static class Missions
         mission.mMgr = null;
     }
 
+    /// <summary>An airborne start point.</summary>
+    static AircraftStartPoint StartPoint(Transform parent, string name, Vector3 position)
+    {
+        var start = Wiring.Child(parent, name, typeof(AircraftStartPoint)).GetComponent<AircraftStartPoint>();
+        start.transform.position = position;
+        start.mOnGround = false;
+        return start;
+    }
+
     /// <summary>A trigger box that reports the player entering and leaving it.</summary>
-    static void Zone(Transform parent, string name, Vector3 size)
+    static GameObject Zone(Transform parent, string name, Vector3 size)
     {
         var go = Wiring.Child(parent, name, typeof(BoxCollider), typeof(PlayerZoneTrigger));
         var box = go.GetComponent<BoxCollider>();
@@ -84,6 +91,7 @@ public static class Missions
         var zone = go.GetComponent<PlayerZoneTrigger>();
         zone.mTag = "Player";
         zone.mTriggerOnEnter = zone.mTriggerOnExit = true;
+        return go;
     }
 
     static void BuildEnvironment(string scene)
@@ -130,6 +138,15 @@ public static class Missions
         Wiring.Layout<Mission0904>(m => Points(m.transform, ref m.mWptGroup, ref m.mNavGroup));
         Wiring.Layout<Mission1004>(m => Points(m.transform, ref m.mWptGroup, ref m.mNavGroup));
         Wiring.Layout<Mission9904>(m => Points(m.transform, ref m.mWptGroup, ref m.mNavGroup));
+        // The Catalina's own start point in the freighter strike, and the water landing zone
+        // that a Catalina lands in at Koshnara Bay instead of on the carrier.
+        Wiring.Layout<Mission0504>(m => m.mPBYStartPoint ??= StartPoint(m.transform, "PBYStartPoint", new Vector3(0f, 300f, -2000f)));
+        Wiring.Layout<Mission0603>(m =>
+        {
+            if (m.mWaterLandingZone != null) return;
+            m.mWaterLandingZone = Zone(m.transform, "WaterLandingZone", new Vector3(600f, 100f, 600f));
+            m.mWaterLandingZone.transform.position = new Vector3(3000f, 0f, 3000f);
+        });
         // The mission briefing types its description out.
         Wiring.Layout<MenuPreMission>(m =>
         {

@@ -96,6 +96,27 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
+    public void MissionsScreenPagesOneRegionAtATime()
+    {
+        StartGame();
+        Game.mNeedAward = 0;
+        Top<MenuMain>().OnMissions();
+        EngineHost.Step();
+        MenuMissions menu = Top<MenuMissions>();
+        Assert.Equal(8, menu.mRegionDots.transform.childCount);
+
+        var headings = new System.Collections.Generic.List<string> { menu.mHeading.text };
+        for (int page = 1; page < 8; page++)
+        {
+            menu.NextMissions();
+            EngineHost.Run(1f);
+            headings.Add(menu.mHeading.text);
+        }
+        Assert.Equal(new[] { "Flight School", "Island Patrol", "Carrier Duty", "Island Assault", "Behind Enemy Lines", "The Channel", "Fleet Action", "Challenges" }, headings);
+        Assert.False(menu.mBtnNext.interactable);
+    }
+
+    [Fact]
     public void UpgradeBoughtWithSilverAndShortBalanceRefused()
     {
         StartGame();

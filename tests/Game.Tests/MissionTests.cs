@@ -89,6 +89,32 @@ public class MissionTests : EngineTest
         Assert.True(Game.Profile.HasAchievement(0));
     }
 
+    [Theory]
+    [InlineData(PurchasablesInfo.ITEMS.CATALINA, true)]
+    [InlineData(PurchasablesInfo.ITEMS.AVENGER, false)]
+    public void KoshnarasSecondSubGivesStarFourOnlyToACatalinaWhichHasNoCarrier(PurchasablesInfo.ITEMS aircraft, bool catalina)
+    {
+        var subs = new GameObject[2];
+        Fly("M0603", game =>
+        {
+            game.CurAircraftInfo = AircraftInfoList.CreateFromResource("Databases/Aircraft").GetItemFromUuid((uint)aircraft);
+            Wiring.Layout<Mission0603>(m =>
+            {
+                for (int i = 0; i < subs.Length; i++)
+                    subs[i] = Trigger<TargetBase>(m, "Sub" + i, t => t.gameObject.AddComponent<Classify>().mCats = Classify.C.GROUP1);
+            });
+        });
+        var mission = UnityEngine.Object.FindObjectOfType<Mission0603>();
+        Assert.StartsWith(aircraft == PurchasablesInfo.ITEMS.CATALINA ? "PBY-Catalina" : "TBF-Avenger", Plane.name);
+        Assert.Equal(catalina, !mission.mCarrier.activeSelf);
+
+        foreach (GameObject sub in subs) sub.GetComponent<TargetBase>().OnDamage(0f);
+        RunUntil(() => Game.PlayerStat.HasStar(0));
+        EngineHost.Run(10f);
+        Assert.Equal(catalina, Game.PlayerStat.HasStar(3));
+        Assert.Equal(catalina, mission.mWaterLandingZone.activeSelf);
+    }
+
     [Fact]
     public void LeavingTheLegalAreaFailsAndAbortReturnsToTheMissions()
     {
