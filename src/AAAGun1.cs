@@ -499,8 +499,8 @@ public class AAAGun1 : MonoBehaviour
     {
         MsgGoDestroyed data = (MsgGoDestroyed)msg.Data;
 
-        // Matches against mTargetObject, not the tag-found current target.
-        if (data.mGameObject == mTargetObject)
+        // Matches against mTargetObject and the tag-found current target.
+        if (data.mGameObject == mTargetObject || (mCurTargetGo != null && data.mGameObject == mCurTargetGo))
         {
             SetStateSearching();
         }
@@ -652,8 +652,8 @@ public class AAAGun1 : MonoBehaviour
     private bool IsPotentialTargetAlive(GameObject go)
     {
         Debug.Log("Testing: " + go.name);
-        // Only the object's own component is checked here, while SetTarget searches the children.
-        DamageTaker dt = go.GetComponent<DamageTaker>();
+        // The children are searched here, as in SetTarget.
+        DamageTaker dt = go.GetComponentInChildren<DamageTaker>();
 
         // Objects without health always count as alive.
         if (dt == null)
