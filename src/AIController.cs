@@ -95,7 +95,7 @@ public class AIController : MonoBehaviour
 		// waypoints are mWpts[1] onward.
 		mWpts = wptList.GetComponentsInChildren<Transform>(true);
 
-		if(mWpts.Length >= 1)
+		if(mWpts.Length >= 2)
 		{
 			mCurWpt = 0;
 			// mCurWpt counts waypoints from 0, and the +1 skips the parent transform at index 0.
@@ -134,7 +134,7 @@ public class AIController : MonoBehaviour
 			mControlTimer = updateTime;
 		}
 
-		aiInputState.aileron = MathfEx.SquareSigned(mCtlAileron);
+		if (!mInterrupt) aiInputState.aileron = MathfEx.SquareSigned(mCtlAileron);
 		// Elevator is sign-flipped on the way out. Calibration and steering both use positive
 		// mCtlElevator when the goal pitch is above the measured one.
 		aiInputState.elevator = -MathfEx.SquareSigned(mCtlElevator);
@@ -495,7 +495,7 @@ public class AIController : MonoBehaviour
 
 		// Advances only once armed and the 3D distance starts growing, which means closest
 		// approach has passed. The +1 ignores jitter.
-		if ((mWptTrigger) && mCurDistSqToWpt > (mPrevDistSqToWpt + 1))
+		if ((mWptTrigger) && mCurWpt >= 0 && mCurDistSqToWpt > (mPrevDistSqToWpt + 1))
 		{
 			mCurWpt++;
 			// mCurWpt runs 0..Length-2, which covers every child. Parent plus 4 children gives
@@ -551,8 +551,9 @@ public class AIController : MonoBehaviour
 			}
 			else
 			{
-				// Zeroing x leaves only the height and forward offset, so LookRotation gives a
-				// pure pitch angle.
+				// Folding the horizontal offset into z and zeroing x leaves only the height and
+				// forward offset, so LookRotation gives a pure pitch angle.
+				dist.z = new Vector2(dist.x, dist.z).magnitude;
 				dist.x = 0.0f;
 
 				float Pd = Quaternion.LookRotation(dist).eulerAngles.x;
