@@ -34,6 +34,7 @@ public class AircraftWeaponSystem : MonoBehaviour
 		foreach( WeaponPackage p in mWeaponPackages )
 			Destroy( p.gameObject );
 		mWeaponPackages.Clear();
+		mCurWeaponIndex = 0;
 	}
 
 	public void AddWeaponPackage ( WeaponPackage p )
