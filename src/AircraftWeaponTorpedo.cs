@@ -28,13 +28,15 @@ public class AircraftWeaponTorpedo : AircraftWeaponBase
 		// Does nothing when no torpedo is held.
 		if( mTorpedo == null )
 			return;
-		base.FireProjectile();
 
 		// Unparenting first lets the torpedo leave the aircraft carrying the velocity passed in.
 		mTorpedo.transform.parent = null;
 		Rigidbody rb = mTorpedo.transform.GetComponent<Rigidbody>();
 		if( rb != null )
+		{
+			rb.isKinematic = false;
 			rb.velocity = velocity;
+		}
 		mTorpedo = null;
 	}
 
