@@ -17,7 +17,7 @@ public class BulletManager : MonoBehaviour
 	private void Start ()
 	{
 		mBullets = new ProjectileBullet[mProjectilePrefabs.Length, MAX_BULLETS_PER_TYPE];
-		mBulletIndex = new int[MAX_BULLET_TYPES];
+		mBulletIndex = new int[mProjectilePrefabs.Length];
 
 		for( int i = 0; i < mProjectilePrefabs.Length; i++ )
 		{
