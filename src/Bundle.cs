@@ -110,6 +110,12 @@ public class Bundle
        	
 		// Streamed-scene bundles hold scenes, not loadable assets, so the asset is only marked
 		// done and unityObject stays null.
+		if ( mUnityBundle == null )
+		{
+			asset.isError = true;
+			asset.isDone = true;
+			yield break;
+		}
 		if ( mUnityBundle && mUnityBundle.isStreamedSceneAssetBundle )
 		{
 			asset.isDone = true;
@@ -144,7 +150,7 @@ public class Bundle
 		{
 			return asset.unityObject;
 		}
-		if ( mBundleState != BundleState.BS_READY )
+		if ( mBundleState != BundleState.BS_READY || mUnityBundle == null )
 		{
 			return null;	
 		}
