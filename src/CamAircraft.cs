@@ -292,7 +292,8 @@ public class CamAircraft : CamBase
 
             if(mParamsAltered)
             {
-                p.mTargetOffset.y = mOffsetYDelta;
+                p.mTargetOffset.y += mOffsetYDelta;
+                mTargetOffsetTarget = p.mTargetOffset;
                 Vector3Extensions.SphericalToCartesian(out mCameraOffsetTarget, rad,
                         p.mCameraAzimuth*Mathf.Deg2Rad, (p.mCameraElevation + mElevationDelta) * Mathf.Deg2Rad);
             }
