@@ -47,9 +47,10 @@ public class CamGuns : CamBase
             Quaternion a = new Quaternion();
             a.eulerAngles = mGunsShakeCurrent;
 
-            mCamera.transform.localRotation = mLocalRotation*a;
+            mCamera.transform.localRotation = mLocalRotation;
             mCamera.transform.localPosition = mLocalPosition;
             mCamera.transform.LookAt(mLookAtTarget);
+            mCamera.transform.localRotation = mCamera.transform.localRotation*a;
         }
 
         void UpdateGunsShake()
