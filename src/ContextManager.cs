@@ -96,8 +96,15 @@ public class ContextManager : MonoBehaviour
                         }
                         c.mGo = null;
 
-                        // If this is the top of the stack, then we let him stay in the stack until the camera button is released
-                        mPendingPop = true;
+                        // If this is the top of the stack and the camera button is pressed, then we let him stay in the stack until the camera button is released
+                        if( mCameraPressed )
+                        {
+                            mPendingPop = true;
+                        }
+                        else
+                        {
+                            mContextStack.Remove( c );
+                        }
                     }
                     else
                     {
