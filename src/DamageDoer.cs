@@ -40,7 +40,7 @@ public class DamageDoer : MonoBehaviour
    
         // Damage goes to the object holding the other Rigidbody, which may be a parent of the
         // collider that was touched.
-        ApplyDamage( ( collision.rigidbody ).gameObject, false, mImpactHP, mImpactFalloff );
+        ApplyDamage( collision.rigidbody != null ? collision.rigidbody.gameObject : collision.collider.gameObject, false, mImpactHP, mImpactFalloff );
     }
 
     void OnCollisionStay(Collision collision)
@@ -51,7 +51,7 @@ public class DamageDoer : MonoBehaviour
         }
 
         // Damage per second is scaled per call: 30 HP per second at a delta of 0.02 gives 0.6.
-        ApplyDamage( ( collision.rigidbody).gameObject, false, mDpsHP * Time.deltaTime, mDpsFalloff );
+        ApplyDamage( collision.rigidbody != null ? collision.rigidbody.gameObject : collision.collider.gameObject, false, mDpsHP * Time.deltaTime, mDpsFalloff );
     }
 
     void OnTriggerEnter( Collider other )
@@ -84,8 +84,8 @@ public class DamageDoer : MonoBehaviour
             return;
         }
 
-        // Compares the object that was touched, not the one that holds the DamageTaker.
-        if( mPreventSelfDamage && other == mOwner )
+        // Compares both the object that was touched and the one that holds the DamageTaker.
+        if( mPreventSelfDamage && ( other == mOwner || dt.gameObject == mOwner ) )
         {
             return;
         }
