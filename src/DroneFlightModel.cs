@@ -272,7 +272,7 @@ public class DroneFlightModel : AircraftBase
 			if ( mCurAngleOfAttack > mAsdAlphaCritical )
 				cL = Mathf.Lerp( mcLCritical, 0.1f, (mCurAngleOfAttack - mAsdAlphaCritical) / 21.0f );
 			else if ( mCurAngleOfAttack < -mAsdAlphaCritical )
-				cL = Mathf.Lerp( -mcLCritical, -0.1f, (mCurAngleOfAttack + mAsdAlphaCritical) / 21.0f );
+				cL = Mathf.Lerp( -mcLCritical, -0.1f, -(mCurAngleOfAttack + mAsdAlphaCritical) / 21.0f );
 			else
 				cL = -0.1f;
 
