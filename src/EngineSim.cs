@@ -89,6 +89,7 @@ public class EngineSim : MonoBehaviour
 	private void Update()
 	{
 		UpdateRpm();
+		UpdateEnvironment();
 
 		UpdateSpinner();
 		UpdateAudio();
@@ -150,9 +151,12 @@ public class EngineSim : MonoBehaviour
 	{
 		if ( !mAircraftRB )
 			return;
-		// While the engine is off, ThrustCur keeps its last computed value.
+		// While the engine is off, ThrustCur is zero.
 		if ( !mRunning )
+		{
+			mThrustCur = Vector3.zero;
 			return;
+		}
 
 		// Idle RPM gives zero thrust, because the percentage starts at idle.
 		float netThrust = mRpmPct * mAirspeedFactor * mAltitudeFactor;
