@@ -430,14 +430,14 @@ using Sirenix.OdinInspector;
       if ( b == null ) {
         Debug.Log( "Bundle is null?" );
       }
-      BundleAsset ba = new BundleAsset( b.GetBundleName(), mCurAircraftInfo.mPrefabName, b.GetVersion() );
+      BundleAsset ba = b == null ? null : new BundleAsset( b.GetBundleName(), mCurAircraftInfo.mPrefabName, b.GetVersion() );
       if ( ba == null ) {
         Debug.Log( "bundleAsset is null?" );
       }
 
       Debug.Log( "Bundle Asset: " + mCurAircraftInfo.mPrefabName );
 
-      asset = b.LoadAsset( ba ) as GameObject;
+      asset = b == null ? null : b.LoadAsset( ba ) as GameObject;
     }
 
     if ( asset == null ) {
@@ -574,7 +574,7 @@ using Sirenix.OdinInspector;
         if ( b == null ) {
           Debug.Log( "Bundle is null?" );
         }
-        BundleAsset ba = new BundleAsset( b.GetBundleName(), part.mResource, b.GetVersion() );
+        BundleAsset ba = b == null ? null : new BundleAsset( b.GetBundleName(), part.mResource, b.GetVersion() );
 
         if ( ba == null ) {
           Debug.Log( "bundleAsset is null?" );
@@ -582,7 +582,7 @@ using Sirenix.OdinInspector;
 
         Debug.Log( "Bundle Asset: " + part.mResource );
 
-        asset = b.LoadAsset( ba ) as GameObject;
+        asset = b == null ? null : b.LoadAsset( ba ) as GameObject;
         if ( asset == null ) {
           asset = Resources.Load( part.mResource ) as GameObject;
         }
