@@ -136,7 +136,7 @@ public class GameServices : MonoBehaviour {
     }
 
     private void OnRefreshTokenComplete(IAccessTokenRefreshResult res) {
-        if (AccessToken.CurrentAccessToken != null) {
+        if (AccessToken.CurrentAccessToken != null && res != null && res.AccessToken != null) {
             mGsData.fbAccessToken = res.AccessToken.ToString();
         }
     }
@@ -531,6 +531,9 @@ public class GameServices : MonoBehaviour {
     }
 
     private void NameCallBack(IGraphResult result) {
+        if (result == null || !String.IsNullOrEmpty(result.Error) || result.ResultDictionary == null || !result.ResultDictionary.ContainsKey("name")) {
+            return;
+        }
         var name = result.ResultDictionary["name"].ToString();
         mFbName = name;
         Debug.Log("fbName: " + name);
