@@ -75,7 +75,9 @@ public class HudClock : MonoBehaviour
 
             CheckForCountdownSounds();
 
+            float initClock = mInitClock;
             SetClock(mClockSec);
+            mInitClock = initClock;
         }
     }
 
@@ -232,7 +234,7 @@ public class HudClock : MonoBehaviour
 		mClock.enabled = true;
 
 		if( mHourGlass != null )
-			mHourGlass.SetActive( !mCountdown );
+			mHourGlass.SetActive( mCountdown );
 	}
 
 	public void Hide()
