@@ -20,6 +20,11 @@ public class HudObjectiveMessage : MonoBehaviour
         gameObject.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        MsgGotStar.Remove(HandleGotStar);
+    }
+
     public void Trigger()
     {
         gameObject.SetActive(true);

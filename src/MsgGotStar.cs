@@ -23,4 +23,9 @@ public class MsgGotStar
     {
         MessageDispatcher.AddListener(gMsg, handler);
     }
+
+    public static void Remove(MessageHandler handler)
+    {
+        MessageDispatcher.RemoveListener(gMsg, handler);
+    }
 }
