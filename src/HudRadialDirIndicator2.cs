@@ -28,9 +28,9 @@ public class HudRadialDirIndicator2 : MonoBehaviour
         MsgGoDestroyed.Add(HandleGoDestroyed);
         MsgTargetDestroyed.Add(HandleTargetDestroyed);
 
-        mTargets = new Transform[10];
-        mPointers = new RectTransform[10];
-        mOffsets = new Vector3[10];
+        mTargets = new Transform[mNumPointers];
+        mPointers = new RectTransform[mNumPointers];
+        mOffsets = new Vector3[mNumPointers];
 
         for (int i = 0; i < mNumPointers; i++)
         {
