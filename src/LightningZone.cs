@@ -78,7 +78,8 @@ public class LightningZone : MonoBehaviour
     // ==============================================================================
     void Update()
     {
-        // Bail if no targets
+        // Drop targets that were destroyed while inside the zone, then bail if no targets
+        mTargets.RemoveAll(t => t == null);
         if(mTargets.Count <= 0) return;
 
         // The timer starts at zero, so the first strike comes on the first frame a target is
