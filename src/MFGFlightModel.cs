@@ -627,9 +627,9 @@ public class MFGFlightModel : AircraftBase
 
             if (mCurAngleOfAttack < -mAsdAlphaCritical)
             {
-                cL = Mathf.Lerp(-mcLCritical, -0.1f, (mCurAngleOfAttack + mAsdAlphaCritical) / 21.0f);
+                cL = Mathf.Lerp(-mcLCritical, -0.1f, -(mCurAngleOfAttack + mAsdAlphaCritical) / 21.0f);
             }
-            else
+            else if (mCurAngleOfAttack <= mAsdAlphaCritical)
             {
                 cL = -0.1f;
             }
