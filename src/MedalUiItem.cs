@@ -9,8 +9,8 @@ public class MedalUiItem : MonoBehaviour
     // ================================================================================
     // 
     // ================================================================================
-    private Text            mTxtName;
-    private Image           mImgThumbnail;
+    [SerializeField] private Text            mTxtName;
+    [SerializeField] private Image           mImgThumbnail;
 
     // ================================================================================
     // 
@@ -32,8 +32,8 @@ public class MedalUiItem : MonoBehaviour
     // ================================================================================
     public void SetThumbnail(Sprite sprite)
     {
-        // Both setters silently skip when their field is null. The fields are private and not
-        // serialized, so only this class can assign them.
+        // Both setters silently skip when their field is null. The fields are private and
+        // serialized, so they are assigned in the inspector.
         if(mImgThumbnail != null)
         {
             mImgThumbnail.sprite = sprite;
