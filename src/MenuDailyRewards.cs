@@ -135,7 +135,7 @@ public class MenuDailyRewards : MenuBaseGame
 		//also last day of daily is gold
 		if (mRewardId == 4)
 		{
-			game.IncGold(game.CalcMultipliedValue(mRewardValues[mRewardId]));	
+			game.IncGold(mRewardValues[mRewardId]);	
 			GameServices.Instance.StoreDailyReward( mRewardId, mRewardValues[mRewardId]);
 		}
 		else
