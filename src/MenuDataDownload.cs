@@ -181,8 +181,8 @@ public class MenuDataDownload : MenuBaseGame
 			MountAssetBundle();
 		}
 
-		// Mounts at most once from here, because mIsMounting is set by MountAssetBundle and not
-		// cleared in this class.
+		// Mounts at most once from here per attempt, because mIsMounting is set by MountAssetBundle
+		// and only cleared by OnRetry.
 		if( IsAssetBundleValid() && mIsMounting == false )
 		{
 			MountAssetBundle();
@@ -239,6 +239,7 @@ public class MenuDataDownload : MenuBaseGame
 	public void OnRetry()
 	{
 		mGoDownloadError.SetActive( false );
+		mIsMounting = false;
 
 		DownloadGameData();
 	}
