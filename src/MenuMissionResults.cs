@@ -263,7 +263,8 @@ public class MenuMissionResults : MenuBaseGame
 	{
 		StopAnimation();
 		
-		StartCoroutine(StartupAnimation());
+		mAnimationCorutine = StartupAnimation();
+		StartCoroutine(mAnimationCorutine);
 	}
 	
 	public void StopAnimation()
