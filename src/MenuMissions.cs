@@ -547,6 +547,9 @@ public class MenuMissions : MenuBaseGame
 		bool isUnlocked = false;
 		bool isPurchased = false;
 
+		if (!f)
+			return;
+
 		if (mScrollRect2.IsDragging())
 			return;
 
