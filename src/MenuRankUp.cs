@@ -64,7 +64,7 @@ public class MenuRankUp : MenuBaseGame
             mTxtSilverAward.text = string.Empty;
         }
 
-        if (mRankInfo.mSilverAward > 0)
+        if (mTxtSilverAward != null && mRankInfo.mSilverAward > 0)
         {
             mTxtSilverAward.text = "+ " + mRankInfo.mSilverAward.ToStrCommas();
         }
