@@ -299,7 +299,7 @@ public class MenuSyncDatabases : MenuBaseGame
         }
 
         // The cloud profile only matters when its version is strictly newer than the local one.
-        if (data.profileVersion > game.Profile.mVersion)
+        if (game.Profile != null && data.profileVersion > game.Profile.mVersion)
         {
             mCloudProfileJson = data.profileJson;
 
