@@ -50,6 +50,11 @@ public class MenuTopBar : MonoBehaviour
 		MsgProfileChanged.Add( OnPlayerProfileChanged );
     }
 
+    void OnDestroy()
+    {
+		MsgProfileChanged.Remove( OnPlayerProfileChanged );
+    }
+
     void Update()
     {
 		// Escape acts as the back button only while the enclosing menu accepts input. With no
