@@ -201,6 +201,12 @@ public class Mission0302 : MissionBase
     {
         base.HandlePlayerExitZone (player, zone);
 
+        // Check for exited landing zone A
+        if (zone == mLandingZoneA)
+        {
+            mInLandingZoneA = false;
+        }
+
         // Check for exited landing zone B
         if (zone == mLandingZoneB)
         {
