@@ -43,7 +43,7 @@ public class Mission0904 : MissionBase
     private int mCurNav;               // tracks the current NavMesh vert list position
     private int mMaxWpt;               // tracks the no. of checkpoints used
     private int mMaxNavPts;               // tracks the total no. of path points used
-    private int mWptRemainder;          // mMaxNavPts / mMaxWpt, used to detect the last waypoint of the path
+    private int mWptRemainder;          // mMaxNavPts / mMaxWpt, path points per checkpoint
 
     // Tosscore Scoring variables
     private int     mTallyCenter;       // tally of center hits
@@ -551,10 +551,11 @@ public class Mission0904 : MissionBase
             mWptList[1 + mLastWpt].localScale = mNavList[mMaxNavPts].localScale;
             // Index mMaxNavPts is the last path child, given the root at index 0.
             mWptList[1 + mLastWpt].gameObject.SetActive(false);
+            mCurNav++;
 
-            // With 55 path points and 11 checkpoints, this is true when the exhausted slot is
-            // child 4. Setting mObjective1 releases MainScript's first wait.
-            if (1 + mLastWpt == mWptRemainder)
+            // This is true once mMaxWpt - 1 checkpoints are hidden, on the hit of the last path
+            // point. Setting mObjective1 releases MainScript's first wait.
+            if (mCurNav == mMaxNavPts + mMaxWpt - 1)
             {
                 StopScript(mScriptWaypoints);
                 mWptGroup.SetActive(false);
