@@ -317,6 +317,7 @@ public class Mission1002 : MissionBase
 		SetCheckpointNormal (mCheckpointG);
 		SetCheckpointNormal (mCheckpointH);
 		SetCheckpointNormal (mCheckpointI);
+		SetCheckpointNormal (mCheckpointJ);
 		mNumWptHits = 0;
 
 		mScriptWaypoints = StartScript (WaypointHighlighter ());
