@@ -100,10 +100,10 @@ public class Mission1004 : MissionBase
         mMaxWpt = mWptGroup.transform.childCount;
         mMaxNavPts = mNavGroup.transform.childCount;
 
-        // Integer division, so the waypoint group must not be empty. For example, 33 nav points
-        // over 11 waypoints gives 3. IncrWpt compares it with the slot being parked to decide when
-        // objective 1 is done.
-        mWptRemainder = mMaxNavPts / mMaxWpt;
+        // Modulo, so the waypoint group must not be empty. For example, 33 nav points over 11
+        // waypoints gives 10, the waypoint that holds the last nav point. IncrWpt compares it with
+        // the slot after the one being parked to decide when objective 1 is done.
+        mWptRemainder = (mMaxNavPts - 1) % mMaxWpt;
         // Places the waypoints on the first nav points and leaves mCurNav on the next unused one,
         // which is 11 with 11 waypoints.
         mCurNav = SetWptGroup(mWptGroup, mNavGroup, mCurNav);
@@ -523,9 +523,9 @@ public class Mission1004 : MissionBase
             mWptList[1 + mLastWpt].localScale = mNavList[mMaxNavPts].localScale;
             mWptList[1 + mLastWpt].gameObject.SetActive(false);
 
-            // The whole group is hidden and objective 1 met only when the slot being parked equals
-            // mWptRemainder.
-            if (1 + mLastWpt == mWptRemainder)
+            // The whole group is hidden and objective 1 met only when the waypoint just passed,
+            // the slot after the one being parked, equals mWptRemainder.
+            if ((1 + mLastWpt) % mMaxWpt == mWptRemainder)
             {
                 StopScript(mScriptWaypoints);
                 mWptGroup.SetActive(false);
