@@ -136,6 +136,7 @@ public class Mission9901 : MissionBase
         }
         MissionMessage("Nice recovery! Finish mission by landing safely at base.");
         GotStar3();
+        mLandAtAirfield = false;
         while (!mLandAtAirfield)
         {
             yield return null;
