@@ -386,6 +386,7 @@ public class Mission9902 : MissionBase {
         SetCheckpointNormal (mCheckpointG);
         SetCheckpointNormal (mCheckpointH);
         SetCheckpointNormal (mCheckpointI);
+        SetCheckpointNormal (mCheckpointJ);
 
         mNumWptHits = 0;
 
