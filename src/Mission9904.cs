@@ -504,9 +504,9 @@ public class Mission9904 : MissionBase
             mWptList[1 + mLastWpt].localScale = mNavList[mMaxNavPts].localScale;
             mWptList[1 + mLastWpt].gameObject.SetActive(false);
 
-            // The course ends when the parked slot is child mWptRemainder - 1, e.g. child 3 for 44
-            // nav points over 11 waypoints.
-            if ((1 + mLastWpt) == mWptRemainder)
+            // The course ends when the parked slot is the one behind the final nav point, e.g.
+            // child 9 for 44 nav points over 11 waypoints.
+            if (mLastWpt == (mMaxNavPts - 2) % mMaxWpt)
             {
                 StopScript(mScriptWaypoints);
                 mWptGroup.SetActive(false);
