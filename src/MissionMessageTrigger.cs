@@ -19,7 +19,7 @@ public class MissionMessageTrigger : MonoBehaviour {
 	//------------------------------------
 	public void OnTriggerEnter(Collider other)
 	{
-		if (!mOnEnter) return;
+		if (!mOnEnter || !enabled) return;
 		
 		// An empty tag accepts any collider. Otherwise only a collider with exactly this tag shows
 		// the message.
@@ -31,7 +31,7 @@ public class MissionMessageTrigger : MonoBehaviour {
 	//------------------------------------
 	public void OnTriggerExit(Collider other)
 	{
-		if (!mOnExit) return;
+		if (!mOnExit || !enabled) return;
 		
 		if (!string.IsNullOrEmpty(mTag) && other.tag != mTag) return;
 		
