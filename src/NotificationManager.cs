@@ -31,12 +31,12 @@ public class NotificationManager : MonoBehaviour
         // Cancels everything scheduled earlier, so each launch replaces the reminders instead of
         // adding more.
         ClearNotifications();
-        // Random.Range with int arguments excludes the upper bound, so ids run from 1 to count - 1
-        // and entry 0 is never picked. With a single message, Range(1, 1) returns 1, the guard
-        // below rejects it, and nothing is scheduled.
-        ScheduleNotification(1, UnityEngine.Random.Range(1, GetNumMessages()));
-        ScheduleNotification(3, UnityEngine.Random.Range(1, GetNumMessages()));
-        ScheduleNotification(5, UnityEngine.Random.Range(1, GetNumMessages()));
+        // Random.Range with int arguments excludes the upper bound, so ids run from 0 to count - 1
+        // and every entry can be picked. With a single message, Range(0, 1) returns 0, so that
+        // entry is always scheduled.
+        ScheduleNotification(1, UnityEngine.Random.Range(0, GetNumMessages()));
+        ScheduleNotification(3, UnityEngine.Random.Range(0, GetNumMessages()));
+        ScheduleNotification(5, UnityEngine.Random.Range(0, GetNumMessages()));
     }
 
     public void RegisterForNotificationsIos()

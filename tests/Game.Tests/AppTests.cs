@@ -87,6 +87,7 @@ public class AppTests : FlightTest
         Assert.Equal(3, Notifications.Scheduled.Count);
         Assert.All(Notifications.Scheduled, n => Assert.Contains(n.Title + ": " + n.Message, new[]
         {
+            "Ready for take-off: Your aircraft is fuelled and waiting in the hangar.",
             "Your daily reward is waiting: Fly today to keep your reward streak going.",
             "New missions await: Earn stars, climb the ranks and upgrade your aircraft.",
         }));
