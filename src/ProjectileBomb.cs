@@ -9,6 +9,7 @@ public class ProjectileBomb : ProjectileBase
 	Rigidbody mRb;
 	float mTimer;
 	bool mIsArmed;
+	bool mDetonated;
 
 	Collider mCollider;
 	float mFuseTimer;
@@ -121,6 +122,10 @@ public class ProjectileBomb : ProjectileBase
 	/// </summary>
 	public void Detonate ()
 	{
+		if (mDetonated)
+			return;
+		mDetonated = true;
+
 		MsgNewContext.Send (gameObject, transform.position, 5);
 		MsgBombDestroyed.Send (this);
 
