@@ -144,12 +144,12 @@ public class ProjectileDepthCharge : ProjectileBase
 				}
 			}
 			float num = mCurSpeed - 1f;
-			float num2 = num * 1f * EvTime.deltaGameTime;
+			float num2 = Mathf.Abs(num) * 1f * EvTime.deltaGameTime;
 			if (mCurSpeed > 1f + num2)
 			{
 				mCurSpeed -= num2;
 			}
-			if (mCurSpeed < 1f - num2)
+			else if (mCurSpeed < 1f - num2)
 			{
 				mCurSpeed += num2;
 			}
