@@ -36,6 +36,11 @@ public class ScoreBlip : MonoBehaviour
     private float mTimer ;
 
     /// <summary>
+    /// Text colour of the prefab before any fade
+    /// </summary>
+    private Color mStartColor ;
+
+    /// <summary>
     /// Score multiplier for when you get a streak of points
     /// </summary>
     public static float gMultiplier = 1.0f ;
@@ -102,6 +107,7 @@ public class ScoreBlip : MonoBehaviour
     {
         // Cached here because Reset moves the blip through mRt.
         mRt = GetComponent<RectTransform>() ;
+        mStartColor = mText.color ;
     }
 
     /// <summary>
@@ -131,6 +137,7 @@ public class ScoreBlip : MonoBehaviour
         mRt.DOMoveY(Screen.height + 128, mDuration);
         // Over mDuration the blip rises to 128 px past the top edge while sliding to screen x = 0.
         mRt.DOMoveX(0, mDuration);
+        mText.color = mStartColor ;
         mText.DOColor(Color.clear, mDuration);
 
         // Start the timer...
