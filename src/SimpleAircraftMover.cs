@@ -84,7 +84,7 @@ public class SimpleAircraftMover : MonoBehaviour
 		{
 
 			// slerp to dir
-			transform.rotation = Quaternion.Slerp( mCrashStart, mCrashTarget, EvTime.deltaGameTime ) ;
+			transform.rotation = Quaternion.Slerp( transform.rotation, mCrashTarget, EvTime.deltaGameTime ) ;
 
 			// roll us
 			transform.Rotate( Vector3.forward, mCrashRollRate*EvTime.deltaGameTime) ;
@@ -92,10 +92,13 @@ public class SimpleAircraftMover : MonoBehaviour
 
 		}
 
-		// Velocity always follows the current heading. At speed 1.5 and 60 fps, the aircraft moves
-		// 0.025 units per frame.
-		mVelocity = transform.forward * mCurSpeed ;
-		transform.position += mVelocity*EvTime.deltaGameTime ;
+		else
+		{
+			// Velocity always follows the current heading. At speed 1.5 and 60 fps, the aircraft moves
+			// 0.025 units per frame.
+			mVelocity = transform.forward * mCurSpeed ;
+			transform.position += mVelocity*EvTime.deltaGameTime ;
+		}
 	}
 
 	public void TriggerCrash()
