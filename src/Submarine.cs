@@ -50,11 +50,15 @@ public class Submarine : MonoBehaviour
 
 	void Start()
 	{
-		// Otherwise the state defaults to SURFACED with a timer of 0, so the sub dives on the
-		// first Update and mOnSurface is never raised at start.
+		// Otherwise snap to the surface so the surface timer is set and mOnSurface is raised
+		// at start.
 		if (mStartSubmerged)
 		{
 			SnapToSubmerged() ;
+		}
+		else
+		{
+			SnapToSurface() ;
 		}
 	}
 
