@@ -46,7 +46,12 @@ public class TMPTeleType : MonoBehaviour
 		// 0.05 delay, a 0.12 frame reveals 2 characters and carries 0.02.
 		float totalDelta = EvTime.deltaUiTime + mRemainder;
 
-		while (totalDelta > mDelay)
+		if (mDelay <= 0)
+		{
+			mNumVisible = int.MaxValue;
+			totalDelta = 0;
+		}
+		while (mDelay > 0 && totalDelta > mDelay)
 		{
 			mNumVisible++;
 
