@@ -68,7 +68,7 @@ public class TargetIndicator : MonoBehaviour
 	{
 		// Uses squared distance for a cheap check that skips all work while the marker stays out
 		// of range.
-		if (mState == State.FAR)
+		if (mState == State.FAR && Camera.main != null)
 		{
 			Vector3 distVec;
 			float distSqu;
