@@ -160,7 +160,7 @@ public class UiMissionItem : MonoBehaviour
 		if ( mLockedLock )
 			mLockedLock.SetActive(flag);	
 
-		ShowLock( true );
+		ShowLock( flag );
 	}
 
 	//---------------------------------------------------
