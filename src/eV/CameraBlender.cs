@@ -64,6 +64,7 @@ namespace eV
 		public void Reset(CameraBlenderSource next)
 		{
             mCurCam = next;
+			mCurCamCam = mCurCam.GetComponent<Camera>();
 			mTimer	= mBlendTime;
 		}
 		public void TransitionTo(CameraBlenderSource next)
@@ -106,7 +107,8 @@ namespace eV
 				mCurRotation 	= mCurCamCam.transform.rotation;
             }
             
-			mCurVelocity 		= ( mCurPosition - mCurPositionLastFrame ) / Time.deltaTime;
+			if ( Time.deltaTime > 0f )
+				mCurVelocity 	= ( mCurPosition - mCurPositionLastFrame ) / Time.deltaTime;
 			
 			mCamera.fieldOfView = mCurFov;
 			mCamera.transform.position = mCurPosition;
