@@ -23,7 +23,7 @@ namespace eV
 		/// </summary>
 		public void SetParent(Transform parent) {
             mParent = parent;
-            mPosOffset = parent.transform.position - this.transform.position;
+            mPosOffset = this.transform.position - parent.transform.position;
         }
 
 		void Update ()
