@@ -109,6 +109,7 @@ namespace eV
                 iam, clsn.transform.position, 
                 clsn.contacts[0].point, 
 				clsn.relativeVelocity   );
+                if ( mLimitEffects == true ) mCount--;
             }
             
             // Reached even when the contact was not queued. It is skipped only by the earlier
