@@ -182,4 +182,18 @@ public class Mission0405 : MissionBase
             FlashMessage("Buzzed the Tower!");
         }
     }
+
+    public override void HandlePlayerExitZone(GameObject player, GameObject zone)
+    {
+        base.HandlePlayerExitZone(player, zone);
+        if (zone == mLandingZoneA)
+        {
+            mInLandingZoneA = false;
+        }
+
+        if (zone == mLandingZoneB)
+        {
+            mInLandingZoneB = false;
+        }
+    }
 }
