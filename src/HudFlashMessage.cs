@@ -35,6 +35,13 @@ public class HudFlashMessage : MonoBehaviour
         // already showing.
         gameObject.SetActive(false);
         gameObject.SetActive(true);
+        CancelInvoke(nameof(Hide));
+        Invoke(nameof(Hide), mDuration);
+    }
+
+    private void Hide()
+    {
+        gameObject.SetActive(false);
     }
 
     public void Trigger( string message )

@@ -31,7 +31,21 @@ public class HudRewardMessage : MonoBehaviour
     public void Trigger()
     {
         mDontDisable = true;
-        gameObject.SetActive(true);
+        CancelInvoke(nameof(Hide));
+        if (gameObject.activeSelf)
+        {
+            EvUiAudioManager.Instance.PlayClip(mSound, 1);
+        }
+        else
+        {
+            gameObject.SetActive(true);
+        }
+        Invoke(nameof(Hide), mDuration);
+    }
+
+    private void Hide()
+    {
+        gameObject.SetActive(false);
     }
 
     public void Trigger(string message)
