@@ -124,7 +124,7 @@ public class TargetIndicator2 : MonoBehaviour
 
 	public void Update()
 	{
-		if (mMode == MODE.ALWAYS_OFF)
+		if (mMode == MODE.ALWAYS_OFF || Camera.main == null)
 		{
             return;
 		}
