@@ -61,6 +61,11 @@ public class MenuMissionObjectives : MenuBaseGame
 		MsgProfileChanged.Add(OnPlayerProfileChanged);
 		MsgAdReady.Add(OnAdReady);
 	}
+
+	void OnDestroy()
+	{
+		MsgProfileChanged.Remove(OnPlayerProfileChanged);
+	}
 	
 	public override void OpenInitiate()
 	{

@@ -44,6 +44,11 @@ public class MenuScrambleObjectives : MenuBaseGame
         MsgProfileChanged.Add(OnPlayerProfileChanged);
     }
 
+    void OnDestroy()
+    {
+        MsgProfileChanged.Remove(OnPlayerProfileChanged);
+    }
+
     public override void OpenInitiate()
     {
         base.OpenInitiate();
