@@ -230,7 +230,8 @@ public class MenuMissionObjectives : MenuBaseGame
 	{
 		StopAnimation();
 		
-		StartCoroutine(StartupAnimation());
+		mAnimationCorutine = StartupAnimation();
+		StartCoroutine(mAnimationCorutine);
 	}
 		
 	// so far, this could be a null op, since we always wind up sleeping 
