@@ -21,6 +21,8 @@ public class ProjectileDepthCharge : ProjectileBase
 
 	private bool mIsUnderwater;
 
+	private bool mDetonated;
+
 	private float mSeaLevel;
 
 	private Collider mCollider;
@@ -195,6 +197,11 @@ public class ProjectileDepthCharge : ProjectileBase
 	/// </summary>
 	public void Detonate(bool armed)
 	{
+		if (mDetonated)
+		{
+			return;
+		}
+		mDetonated = true;
 		if (armed)
 		{
 			MsgNewContext.Send(base.gameObject, base.transform.position, 5f);

@@ -60,6 +60,8 @@ public class ProjectileRocket : ProjectileBase
 
 	private bool mArmed;
 
+	private bool mDetonated;
+
 	private float mArmTime = 1f;
 
 	private float mDetonateTime = 10f;
@@ -218,6 +220,11 @@ public class ProjectileRocket : ProjectileBase
 	/// </summary>
 	public void Detonate()
 	{
+		if (mDetonated)
+		{
+			return;
+		}
+		mDetonated = true;
 		MsgNewContext.Send(base.gameObject, base.transform.position, 5f);
 		CreateBlast(mBlastPrefab);
 		Object.Destroy(base.gameObject);

@@ -43,6 +43,8 @@ public class ProjectileTorpedo : ProjectileBase
 
 	private bool mIsReleased;
 
+	private bool mDetonated;
+
 	private float mSmoothTime = 2.5f;
 
 	private float mCurVelocityPos;
@@ -236,6 +238,11 @@ public class ProjectileTorpedo : ProjectileBase
 	/// </summary>
 	public void DestroyTorpedo(bool armed)
 	{
+		if (mDetonated)
+		{
+			return;
+		}
+		mDetonated = true;
 		if (armed)
 		{
 			MsgNewContext.Send(base.gameObject, base.transform.position, 5f);
