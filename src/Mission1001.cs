@@ -134,6 +134,7 @@ public class Mission1001 : MissionBase
 		GotStar3 ();
 
 		// player needs to land at the airfield
+		mLandAtAirfield = false;
 		while (!mLandAtAirfield) 
 		{
 			yield return null;
