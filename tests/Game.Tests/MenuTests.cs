@@ -54,6 +54,21 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
+    public void FifthDailyRewardPaysTheGoldItShowsWhateverTheRank()
+    {
+        StartGame();
+        Game.Profile.AwardStars(1, 1, new[] { true, true, true, true, false }, new float[5]);
+        Assert.True(Game.CalcMultipliedValue(250) > 250);
+        int gold = Game.Profile.mGold;
+        Game.mNeedAward = 5;
+
+        Top<MenuMain>().OnMissions();
+        EngineHost.Run(1f);
+        Assert.Equal(gold + 250, Game.Profile.mGold);
+        Assert.Contains("250", Texts(Top<MenuDailyRewards>()));
+    }
+
+    [Fact]
     public void MissionUnlocksWithItsPrerequisiteStarAndBuysWithGold()
     {
         StartGame();
