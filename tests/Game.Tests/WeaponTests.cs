@@ -88,5 +88,9 @@ public class WeaponTests : FlightTest
         Assert.Equal(Mathf.Atan2(300f, 200f) * Mathf.Rad2Deg, gun.mElvCur, 0.5f);
         Assert.Equal(-90f, Mathf.DeltaAngle(0f, gun.mTurretPivot.localEulerAngles.y), 0.5f);
         Assert.True(aircraft.GetCurHitPoints() < 400f, "hit points " + aircraft.GetCurHitPoints());
+
+        Object.Destroy(aircraft.gameObject);
+        EngineHost.Run(2f);
+        Assert.Equal("none", gun.mDbgTargetName);
     }
 }
