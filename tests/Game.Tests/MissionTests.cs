@@ -222,6 +222,31 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
+    public void PrecisionFlightPathEndsOnItsLastPoint()
+    {
+        Fly("M1004", game => Wiring.Layout<Mission0904>(m =>
+        {
+            m.mWptGroup = Wiring.Child(m.transform, "Checkpoints");
+            m.mNavGroup = Wiring.Child(m.transform, "Path");
+            for (int i = 0; i < 11; i++)
+            {
+                Trigger<Checkpoint>(m.mWptGroup.transform, "Checkpoint" + i);
+                Wiring.Child(m.mNavGroup.transform, "Point" + i).transform.position = new Vector3(1000f * i, 5000f, 20000f);
+            }
+        }));
+        GameObject checkpoints = UnityEngine.Object.FindObjectOfType<Mission0904>().mWptGroup;
+
+        int hits = 0;
+        while (checkpoints.activeSelf && hits < 30)
+        {
+            RunUntil(() => checkpoints.GetComponentsInChildren<Checkpoint>().Any(c => c.mMode == Checkpoint.MODE.CURRENT));
+            FlyThrough(checkpoints.GetComponentsInChildren<Checkpoint>().First(c => c.mMode == Checkpoint.MODE.CURRENT).gameObject);
+            hits++;
+        }
+        Assert.Equal(11, hits);
+    }
+
+    [Fact]
     public void CameraDirectorPicksTheCameraModeByWeapon()
     {
         Fly("M0101", game => { game.Profile.AddPurchasable(15001000); game.Profile.AddPurchasable(21001000); });
