@@ -290,4 +290,17 @@ public class MissionTests : EngineTest
         EngineHost.Run(0.1f);
         Assert.Equal((int)Plane.Agl + " ft", hud.mHudAltitude.mText.text);
     }
+
+    [Fact]
+    public void StallWarningShowsForItsDurationThenHides()
+    {
+        Fly("M0101");
+        MenuGameRunning hud = Top<MenuGameRunning>();
+        hud.StallWarning("DEEP STALL!");
+        EngineHost.Run(0.5f);
+        Assert.True(hud.mHudStallWarning.gameObject.activeSelf);
+
+        EngineHost.Run(hud.mHudStallWarning.mDuration);
+        Assert.False(hud.mHudStallWarning.gameObject.activeSelf);
+    }
 }
