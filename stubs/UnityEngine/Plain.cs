@@ -364,8 +364,6 @@ namespace UnityEngine
     }
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
-    public enum AnimationCurveWrap { }
-
     [Serializable]
     public struct Keyframe
     {
