@@ -80,7 +80,7 @@ public class MissionTests : EngineTest
         RunUntil(() => Menu == "MenuMissionResults");
         EngineHost.Run(1f);
 
-        Assert.All(Enumerable.Range(0, 4), i => Assert.True(Game.Profile.HasStar(1, 1, i)));
+        Assert.All(Enumerable.Range(0, Constants.NUM_OBJECTIVES), i => Assert.True(Game.Profile.HasStar(1, 1, i)));
         Assert.Equal(gold + 10, Game.Profile.mGold);
         // 1,500 for the four stars plus the promotion to Second Lieutenant.
         Assert.Equal(silver + 1500 + 500, Game.Profile.mSilver);
