@@ -118,7 +118,7 @@ public static class Commands
     static string Label(Component c)
     {
         string calls = c is EventTrigger trigger ? string.Join(", ", trigger.triggers.Select(e => e.eventID + " " + Calls(e.callback)))
-            : Calls(c is Button b ? b.onClick : c is Toggle t ? t.onValueChanged : (UnityEngine.Events.UnityEventBase)((Slider)c).onValueChanged);
+            : Calls(c is Button b ? b.onClick : c is Toggle t ? t.onValueChanged : ((Slider)c).onValueChanged);
         Selectable s = c.GetComponent<Selectable>();
         Transform owner = s.GetComponentsInChildren<TMP_Text>().Any() || s.transform.parent == null || !s.transform.parent.name.EndsWith("(Clone)") ? s.transform : s.transform.parent;
         string texts = string.Join(" | ", owner.GetComponentsInChildren<TMP_Text>().Where(t => t.text.Length > 0).Select(t => t.text.Replace("\n", " ")));
