@@ -37,7 +37,7 @@ public class AboveGroundHelper : MonoBehaviour
     void LateUpdate()
     {
         // only do this on the currently selected camera
-        if (mCamHelper != (CameraHelper) eV.CameraManager.instance.GetCurCamera())
+        if (mCamHelper != eV.CameraManager.instance.GetCurCamera())
         {
             return;
         }

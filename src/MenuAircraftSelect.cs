@@ -377,7 +377,7 @@ public class MenuAircraftSelect : MenuBaseGame
         if (numPlanes * mPlaneWidth < mScreenWidth) {
             // everything fits on the page
             mScrollRect2.SnapToPage(0);
-            mLayoutGroup.padding.left = (int)((mScreenWidth - (numPlanes * mPlaneWidth)) / 2);
+            mLayoutGroup.padding.left = (mScreenWidth - (numPlanes * mPlaneWidth)) / 2;
             mScrollRect2.enabled = false;
             mContentRect.anchoredPosition = new Vector2(0, mContentRect.anchoredPosition.y);
         } else {

@@ -177,9 +177,9 @@ public class MenuOptions : MenuBaseGame
         mBtnFixedDebug.gameObject.SetActive(false);
 
         // controls
-        mPitchSens.value = (float)game.Profile.mAccelYSens;
-        mRollSens.value = (float)game.Profile.mAccelXSens;
-        mTouchSens.value = (float)game.Profile.mTouchJoystickSensitivity;
+        mPitchSens.value = game.Profile.mAccelYSens;
+        mRollSens.value = game.Profile.mAccelXSens;
+        mTouchSens.value = game.Profile.mTouchJoystickSensitivity;
         mTglJoystick.isOn = game.Profile.mIsUsingJoystick;
 
         mStickPanel.SetActive(game.Profile.mIsUsingJoystick);
@@ -204,8 +204,8 @@ public class MenuOptions : MenuBaseGame
         mEngineVol.value = game.Profile.EngineVolume;
         mUiVol.value = game.Profile.UiVolume;
 
-        mHudMarginWidth.value = (float)game.Profile.mHudMarginWidth;
-        mHudMarginHeight.value = (float)game.Profile.mHudMarginHeight;
+        mHudMarginWidth.value = game.Profile.mHudMarginWidth;
+        mHudMarginHeight.value = game.Profile.mHudMarginHeight;
 
         // device id
         mTxtDevice.text = mGameServices.mDeviceId + "-" + game.GetLastSyncCode();
@@ -477,8 +477,8 @@ public class MenuOptions : MenuBaseGame
 
         UpdateHudMargins();
 
-        mHudMarginWidth.value = (float)game.Profile.mHudMarginWidth;
-        mHudMarginHeight.value = (float)game.Profile.mHudMarginHeight;
+        mHudMarginWidth.value = game.Profile.mHudMarginWidth;
+        mHudMarginHeight.value = game.Profile.mHudMarginHeight;
 
         MsgProfileChanged.Send();
     }
@@ -620,8 +620,8 @@ public class MenuOptions : MenuBaseGame
 
         // Margins are in tenths of the screen. A value of 0.5 on a 1920-wide screen insets 1920 ×
         // 0.1 × 0.5 = 96 px from each side.
-        float width = Screen.width * 0.1f * (float)game.Profile.mHudMarginWidth;
-        float height = Screen.height * 0.1f * (float)game.Profile.mHudMarginHeight;
+        float width = Screen.width * 0.1f * game.Profile.mHudMarginWidth;
+        float height = Screen.height * 0.1f * game.Profile.mHudMarginHeight;
 
         mMarginIndicator.offsetMin = new Vector2(width, height);
         // Positive offsetMin and negative offsetMax shrink the rect equally from opposite edges.

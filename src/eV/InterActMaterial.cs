@@ -67,7 +67,7 @@ namespace eV
 			// Doesn't need to be subscene.
             if ( gIAM == null )
             {
-                gIAM = GameObject.FindObjectOfType<InterActManager>() as InterActManager;
+                gIAM = GameObject.FindObjectOfType<InterActManager>();
             }
 
 		}
