@@ -43,7 +43,7 @@ public class Mission0904 : MissionBase
     private int mCurNav;               // tracks the current NavMesh vert list position
     private int mMaxWpt;               // tracks the no. of checkpoints used
     private int mMaxNavPts;               // tracks the total no. of path points used
-    private int mWptRemainder;          // mMaxNavPts / mMaxWpt, path points per checkpoint
+    private int mWptRemainder;          // (mMaxNavPts - 1) % mMaxWpt, the checkpoint that holds the last path point
 
     // Tosscore Scoring variables
     private int     mTallyCenter;       // tally of center hits
@@ -126,9 +126,9 @@ public class Mission0904 : MissionBase
         // get Total number of items in Waypoint and Navigation lists
         mMaxWpt = mWptGroup.transform.childCount;
         mMaxNavPts = mNavGroup.transform.childCount;
-        // Integer division: 55 path points over 11 checkpoints gives 5. A group with no
-        // checkpoints throws DivideByZeroException here.
-        mWptRemainder = mMaxNavPts / mMaxWpt;
+        // Modulo: 55 path points over 11 checkpoints gives 10, the checkpoint that holds the last
+        // path point. A group with no checkpoints throws DivideByZeroException here.
+        mWptRemainder = (mMaxNavPts - 1) % mMaxWpt;
 
         // Initialize the scene so that the Waypoint List is synchronized to the Nav List
         mCurNav = SetWptGroup(mWptGroup, mNavGroup, mCurNav);
@@ -551,11 +551,10 @@ public class Mission0904 : MissionBase
             mWptList[1 + mLastWpt].localScale = mNavList[mMaxNavPts].localScale;
             // Index mMaxNavPts is the last path child, given the root at index 0.
             mWptList[1 + mLastWpt].gameObject.SetActive(false);
-            mCurNav++;
 
-            // This is true once mMaxWpt - 1 checkpoints are hidden, on the hit of the last path
-            // point. Setting mObjective1 releases MainScript's first wait.
-            if (mCurNav == mMaxNavPts + mMaxWpt - 1)
+            // This is true when the checkpoint just passed, the slot after the one being parked,
+            // holds the last path point. Setting mObjective1 releases MainScript's first wait.
+            if ((1 + mLastWpt) % mMaxWpt == mWptRemainder)
             {
                 StopScript(mScriptWaypoints);
                 mWptGroup.SetActive(false);

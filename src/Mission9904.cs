@@ -105,9 +105,9 @@ public class Mission9904 : MissionBase
 
         mMaxWpt = mWptGroup.transform.childCount;
         mMaxNavPts = mNavGroup.transform.childCount;
-        // Integer division. For example, 44 nav points over 11 waypoints gives 4. A waypoint group
-        // with no children divides by zero.
-        mWptRemainder = mMaxNavPts / mMaxWpt;
+        // Modulo. For example, 44 nav points over 11 waypoints gives 10, the waypoint that holds
+        // the last nav point. A waypoint group with no children divides by zero.
+        mWptRemainder = (mMaxNavPts - 1) % mMaxWpt;
         // Needs both lists filled first. Lays the waypoints onto the first nav points and leaves
         // mCurNav at the next unused one, e.g. 11.
         mCurNav = SetWptGroup(mWptGroup, mNavGroup, mCurNav);
@@ -504,9 +504,9 @@ public class Mission9904 : MissionBase
             mWptList[1 + mLastWpt].localScale = mNavList[mMaxNavPts].localScale;
             mWptList[1 + mLastWpt].gameObject.SetActive(false);
 
-            // The course ends when the parked slot is the one behind the final nav point, e.g.
-            // child 9 for 44 nav points over 11 waypoints.
-            if (mLastWpt == (mMaxNavPts - 2) % mMaxWpt)
+            // The course ends when the waypoint just passed, the slot after the one being parked,
+            // holds the final nav point, e.g. child 10 for 44 nav points over 11 waypoints.
+            if ((1 + mLastWpt) % mMaxWpt == mWptRemainder)
             {
                 StopScript(mScriptWaypoints);
                 mWptGroup.SetActive(false);
