@@ -108,15 +108,15 @@ public class Bundle
 		if ( mBundleState != BundleState.BS_READY )
 			yield break;
        	
-		// Streamed-scene bundles hold scenes, not loadable assets, so the asset is only marked
-		// done and unityObject stays null.
 		if ( mUnityBundle == null )
 		{
 			asset.isError = true;
 			asset.isDone = true;
 			yield break;
 		}
-		if ( mUnityBundle && mUnityBundle.isStreamedSceneAssetBundle )
+		// Streamed-scene bundles hold scenes, not loadable assets, so the asset is only marked
+		// done and unityObject stays null.
+		if ( mUnityBundle.isStreamedSceneAssetBundle )
 		{
 			asset.isDone = true;
 			yield break;
