@@ -17,9 +17,9 @@ public class AircraftWeaponGun : AircraftWeaponBase
 
 	protected override void Start()
 	{
-		mAmmoCount = -1;		// Unlimited on the gun
 		mMuzzleFlash.SetActive( false );
 		base.Start();
+		mAmmoCount = -1;		// Unlimited on the gun
 	}
 
 	public override void Update()

@@ -182,7 +182,7 @@ public class TargetBase : MonoBehaviour
 		// stays destroyed.
 		if (mResetAfterDestroyed && TargetBase.gAllowRespawnAndPoints)
 		{
-			if (mRespawnTimer > 0)
+			if (mDestroyed)
 			{
 				mRespawnTimer -= EvTime.deltaGameTime;
 
@@ -221,14 +221,13 @@ public class TargetBase : MonoBehaviour
 			return;
 		}
 
-		// The last-projectile fields are only updated further down, so this message carries the
-		// values from the previous call. On the first hit after a Reset they are null and NONE.
+		// The first damaging hit after a Reset is reported with this hit's shooter and projectile.
 		if (!mFirstBlood)
 		{
 			if (damageInfo.damageDone > 0)
 			{
 				mFirstBlood = true;
-				MsgTargetFirstHit.Send(gameObject, mLastProjectileOwner, mLastProjectile, mLastProjectileType);
+				MsgTargetFirstHit.Send(gameObject, damageInfo.projectileOwner, damageInfo.projectile, damageInfo.projectileType);
 			}
 		}
 
@@ -301,8 +300,7 @@ public class TargetBase : MonoBehaviour
 
 		if (mResetAfterDestroyed)
 		{
-			// A delay of zero or less leaves the timer at or below zero, and Update then never
-			// starts a respawn.
+			// Update counts the delay down; one of zero or less respawns on the next Update.
 			mRespawnTimer = mRespawnDelay;
 		}
 

@@ -9,12 +9,16 @@ public class WeaponTests : FlightTest
     [Fact]
     public void GunFireWearsTargetDownUntilTargetBaseIsDestroyedAndReported()
     {
-        Spawn(new Vector3(0f, 100f, 0f), Quaternion.identity, false);
+        AircraftWeaponGun[] guns = Spawn(new Vector3(0f, 100f, 0f), Quaternion.identity, false).GetComponentsInChildren<AircraftWeaponGun>();
+        // A clip size on a gun doesn't limit it: guns are unlimited.
+        foreach (AircraftWeaponGun gun in guns) gun.mClipSize = 3;
         DamageTaker target = Target(new Vector3(0f, 100f, 150f), 50f);
         var health = new List<float>();
         target.mOnDamageEvent.AddListener(health.Add);
         var destroyed = new List<GameObject>();
         MsgTargetDestroyed.Add(m => destroyed.Add(((MsgTargetDestroyed)m.Data).mTarget));
+        MsgTargetFirstHit firstHit = null;
+        MsgTargetFirstHit.Add(m => firstHit = (MsgTargetFirstHit)m.Data);
 
         mGame.GetAircraftControllerScreen().SetFirePrimary(true);
         EngineHost.Run(1.5f);
@@ -24,6 +28,9 @@ public class WeaponTests : FlightTest
         Assert.Equal(new[] { 0.8f, 0.6f, 0.4f, 0.2f, 0f }, health.Distinct());
         Assert.Equal(new[] { target.gameObject }, destroyed);
         Assert.False(target.GetComponent<Collider>().enabled);
+        Assert.All(guns, gun => Assert.True(gun.GetAmmoCount() < 0, "ammo " + gun.GetAmmoCount()));
+        // The first hit is reported with the gun that fired it.
+        Assert.Contains(firstHit.mOwner, guns.Select(gun => gun.gameObject));
     }
 
     [Fact]
