@@ -200,15 +200,14 @@ public class Mission0705 : MissionBase
 			if (projectileType == ProjectileBase.TYPE.TORPEDO)
 			{
 				mBattleshipDestroyed = true;
+				FlashMessage ("Battleship Torpedoed And Destroyed");
+				GotStar1 ();
+				if (PlayerAircraftType() == PurchasablesInfo.ITEMS.AVENGER_PREMIUM)
+				{
+					GotStar4();
+				}
 			}
-
-            FlashMessage ("Battleship Torpedoed And Destroyed");
-            GotStar1 ();
-            if (PlayerAircraftType() == PurchasablesInfo.ITEMS.AVENGER_PREMIUM)
-            {
-                GotStar4();
-            }
-            else if (!mBattleshipDestroyed)
+			else if (!mBattleshipDestroyed)
 			{
 				FlashWarning ("Must Destroy With Torpedoes");
 			}

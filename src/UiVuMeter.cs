@@ -28,12 +28,12 @@ public class UiVuMeter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The old mPrev is written to the faded bar before mPrev takes the outgoing target.
+	/// The faded bar shows the outgoing target.
 	/// </summary>
 	void SetTarget(float value)
 	{
-		mBarPrev.fillAmount = mPrev;
 		mPrev = mTarget;
+		mBarPrev.fillAmount = mPrev;
 		mTarget = value;
 		mFadeTimer = mFadeTime;
 	}

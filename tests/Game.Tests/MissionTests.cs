@@ -115,6 +115,27 @@ public class MissionTests : EngineTest
         Assert.Equal(catalina, mission.mWaterLandingZone.activeSelf);
     }
 
+    [Theory]
+    [InlineData(ProjectileBase.TYPE.TORPEDO, true)]
+    [InlineData(ProjectileBase.TYPE.BOMB, false)]
+    public void BattleshipGivesItsStarsOnlyWhenTorpedoed(ProjectileBase.TYPE weapon, bool torpedo)
+    {
+        TargetBase battleship = null;
+        Fly("M0705", game =>
+        {
+            game.CurAircraftInfo = AircraftInfoList.CreateFromResource("Databases/Aircraft").GetItemFromUuid((uint)PurchasablesInfo.ITEMS.AVENGER_PREMIUM);
+            Wiring.Layout<Mission0705>(m => battleship = Trigger<TargetBase>(m, "Battleship", t => t.gameObject.AddComponent<Classify>().mCats = Classify.C.GROUP1).GetComponent<TargetBase>());
+        });
+
+        battleship.OnDamage(new DamageTaker.DamageInfo { pct = 0f, projectileType = weapon });
+        EngineHost.Step();
+        Assert.Equal(torpedo, Game.PlayerStat.HasStar(0));
+        Assert.Equal(torpedo, Game.PlayerStat.HasStar(3));
+        MenuGameRunning hud = Top<MenuGameRunning>();
+        Assert.Equal(torpedo, hud.mHudFlashMessage.mTmpMessage[0].text == "Battleship Torpedoed And Destroyed");
+        Assert.Equal(!torpedo, hud.mHudFlashWarning.mTmpMessage[0].text == "Must Destroy With Torpedoes");
+    }
+
     [Fact]
     public void LeavingTheLegalAreaFailsAndAbortReturnsToTheMissions()
     {
@@ -177,14 +198,16 @@ public class MissionTests : EngineTest
         RunUntil(() => Menu == "MenuMain");
     }
 
-    [Fact]
-    public void ScrambleTargetsRespawnChainedPointsMultiplyAndResultsBankThem()
+    [Theory]
+    [InlineData(1f)]
+    [InlineData(0f)]
+    public void ScrambleTargetsRespawnChainedPointsMultiplyAndResultsBankThem(float respawnDelay)
     {
         TargetBase target = null;
         Fly("S01", game => Wiring.Layout<MissionScramble>(m =>
         {
             m.mTimeLimit = 20;
-            target = Trigger<TargetBase>(m, "Target", t => { t.mPoints = 100; t.mResetAfterDestroyed = true; t.mRespawnDelay = 1f; }).GetComponent<TargetBase>();
+            target = Trigger<TargetBase>(m, "Target", t => { t.mPoints = 100; t.mResetAfterDestroyed = true; t.mRespawnDelay = respawnDelay; }).GetComponent<TargetBase>();
         }));
 
         target.OnDamage(0f);
@@ -289,6 +312,21 @@ public class MissionTests : EngineTest
         Plane.transform.position += Vector3.up * 500f;
         EngineHost.Run(0.1f);
         Assert.Equal((int)Plane.Agl + " ft", hud.mHudAltitude.mText.text);
+    }
+
+    [Fact]
+    public void HudHealthBarFadesFromTheHealthBeforeTheLastHit()
+    {
+        Fly("M0101");
+        UiVuMeter bar = Top<MenuGameRunning>().mHudHealthIndicator.mHealthBar;
+        DamageTaker health = Plane.GetComponent<DamageTaker>();
+        health.DoDamage(100f, null, null, ProjectileBase.TYPE.BULLET, true);
+        float afterFirst = bar.mTarget;
+        EngineHost.Step();
+        health.DoDamage(100f, null, null, ProjectileBase.TYPE.BULLET, true);
+
+        Assert.True(bar.mTarget < afterFirst);
+        Assert.Equal(afterFirst, bar.mBarPrev.fillAmount);
     }
 
     [Fact]
