@@ -179,5 +179,6 @@ public class Bundle
 			mUnityBundle.Unload(false);
 		}
 		mBundleState = BundleState.BS_NOTLOADED;
+		mAssets.Clear();
 	}
 }

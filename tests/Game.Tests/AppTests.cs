@@ -131,6 +131,12 @@ public class AppTests : FlightTest
         Assert.True(bundles.BundleMatchesDiskVersion("planes_android", 1));
         Assert.Equal("MenuMain", MenuManager.Instance.CurMenuName);
         Assert.Equal("T-6Texan(Clone)", Game.HangarAircraft.name);
+
+        // A newer version replaces the loaded asset once; asking for it again reuses it.
+        BundleAsset newer = bundles.LoadAssetFromBundle("planes_android", "T-6Texan", 2, null);
+        for (int i = 0; i < 600 && !newer.isDone; i++) EngineHost.Step();
+        Assert.NotNull(newer.unityObject);
+        Assert.Same(newer, bundles.LoadAssetFromBundle("planes_android", "T-6Texan", 2, null));
     }
 
     [Fact]
