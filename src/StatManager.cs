@@ -31,6 +31,8 @@ public class StatManager : MonoBehaviour
         // them null.
         mAchInfoList = AchievementInfoList.CreateFromResource("Databases/Achievements");
         mPurchInfoList = PurchasablesInfoList.CreateFromResource("Databases/Purchasable");
+
+        MsgPlayerMach1.Add(_HandlePlayerAtMach1);
 	}
 
     public void BeginCheckingForAchievements()

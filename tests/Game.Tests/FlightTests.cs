@@ -27,6 +27,22 @@ public class FlightTests : FlightTest
     }
 
     [Fact]
+    public void FlyingPastMach1EarnsTheMach1Achievement()
+    {
+        MFGFlightModel aircraft = Spawn(new Vector3(0f, 2000f, 0f), Quaternion.identity, true);
+        Assert.False(mGame.Profile.HasAchievement(20));
+
+        // A dive held at 400 m/s, past the 3 s between two whine checks.
+        for (float t = 0f; t < 4f; t += Time.deltaTime)
+        {
+            aircraft.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 400f);
+            EngineHost.Step();
+        }
+
+        Assert.True(mGame.Profile.HasAchievement(20));
+    }
+
+    [Fact]
     public void ScreenThrottleSpeedsTheAircraftUpWhileItsWingsHoldItUp()
     {
         MFGFlightModel aircraft = Spawn(new Vector3(0f, 500f, 0f), Quaternion.identity, true);
