@@ -392,7 +392,7 @@ public class GameServices : MonoBehaviour {
 
         // The version key is optional. When it is absent, profileVersion keeps its previous value,
         // which is 0 on a fresh mGsData.
-        if (jd["version"] != null) {
+        if (jd.Keys.Contains("version")) {
             jd.ReadInt(ref mGsData.profileVersion, "version");
         }
 
